@@ -1,7 +1,4 @@
 using System;
-using OSGeo.FDO.Common;
-using OSGeo.FDO.Geometry;
-using OSGeo.FDO.Expression;
 
 namespace Autodesk.MapGuide.Studio.SpatialContextUI
 {

@@ -1,8 +1,4 @@
-using OSGeo.FDO.Common;
-using OSGeo.FDO.Geometry;
-using OSGeo.FDO.Commands;
 using OSGeo.FDO.Commands.SpatialContext;
-using OSGeo.FDO.Schema;
 
 namespace Autodesk.MapGuide.Studio.SpatialContextUI
 {
