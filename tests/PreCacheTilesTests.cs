@@ -94,6 +94,7 @@ namespace Tests
                 config.Password = "";
                 MethodInfo getSiteConnection = typeof(CacheTilesController).GetMethod("GetSiteConnection", BindingFlags.NonPublic | BindingFlags.Static);
                 List<string> seen = new List<string>();
+                HashSet<Form> dialogs = new HashSet<Form>();
                 string[] passwords = { "wrong", "admin" };
                 System.Windows.Forms.Timer driver = new System.Windows.Forms.Timer { Interval = 100 };
                 driver.Tick += delegate
@@ -103,6 +104,7 @@ namespace Tests
                         AuthenticationForm dialog = form as AuthenticationForm;
                         if (dialog != null && dialog.Visible)
                         {
+                            dialogs.Add(dialog);
                             seen.Add(dialog.SiteName + "|" + dialog.UserName);
                             dialog.Password = passwords[Math.Min(seen.Count - 1, 1)];
                             dialog.DialogResult = DialogResult.OK;
@@ -128,6 +130,7 @@ namespace Tests
                 {
                     foreach (AuthenticationForm dialog in Application.OpenForms.OfType<AuthenticationForm>().Where(f => f.Visible).ToList())
                     {
+                        dialogs.Add(dialog);
                         seen.Add(dialog.SiteName);
                         dialog.DialogResult = DialogResult.Cancel;
                     }
@@ -136,6 +139,8 @@ namespace Tests
                 Assert.Null(getSiteConnection.Invoke(null, new object[] { config }));
                 driver.Stop();
                 Assert.Equal(new[] { config.SiteUrl }, seen);
+                foreach (Form dialog in dialogs)
+                    dialog.Dispose();
             }
         }
 

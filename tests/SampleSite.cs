@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Autodesk.MapGuide.Studio.PreCacheTiles;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -85,6 +87,14 @@ namespace Tests
                 Thread.Sleep(100);
             }
             throw new TimeoutException("No window " + name);
+        }
+
+        /// <summary>
+        /// Clicks the first window, or control, whose title matches name.
+        /// </summary>
+        public static void Click(string name)
+        {
+            XDoTool("mousemove --window " + WaitForWindow(name) + " 5 5 click 1");
         }
 
         public static string XDoTool(string arguments)

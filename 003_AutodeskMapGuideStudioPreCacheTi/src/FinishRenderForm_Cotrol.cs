@@ -26,10 +26,12 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles {
         }
 
         /// <summary>
-        /// Closing this window by any means exits the whole application.
+        /// Closing this window by any means exits the whole application. Application.Exit would
+        /// reach StatusForm's Environment.Exit while it holds the open forms, which under Mono
+        /// deadlocks with the finalizer, so the process ends here.
         /// </summary>
         private void FinishRenderForm_FormClosing(object sender, FormClosingEventArgs e) {
-            Application.Exit();
+            Environment.Exit(0);
         }
     }
 }
