@@ -34,249 +34,233 @@ internal partial class Module1
 	[FixedAddressValueType]
 	internal static int LockDepth;
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", EntryPoint = "free", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void delete(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", EntryPoint = "malloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateMemory(uint p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??4?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdString* AssignString(std.StdString* p0, std.StdString* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??1?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DisposeString(std.StdString* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?c_str@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEPBDXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe sbyte* GetStringBuffer(std.StdString* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?append@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV12@PB_W@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBuilder* AppendText(std.StdStringBuilder* p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??1?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DisposeBuilder(std.StdStringBuilder* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.NativeExchangeOperator* AssignVector(std.NativeExchangeOperator* p0, std.NativeExchangeOperator* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int fclose(_iobuf* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint fread(void* p0, uint p1, uint p2, _iobuf* p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe _iobuf* _wfopen(char* p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int _wstat64i32(char* p0, _stat64i32* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int _waccess(char* p0, int p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.Symbol* CreateSymbol(DwfSymbolToolkit.Symbol* p0);
+	public static unsafe DwfSymbolToolkit.Symbol* CreateSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbol(p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void GetSymbolPoints(DwfSymbolToolkit.Symbol* p0, double* p1, int* p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolPoints(DwfSymbolToolkit.Symbol* p0, double* p1, int p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolColor(DwfSymbolToolkit.Symbol* p0, int p1, int p2, int p3);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void BeginSymbol(DwfSymbolToolkit.Symbol* p0);
+	public static unsafe void BeginSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.BeginSymbol(p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolImage(DwfSymbolToolkit.Symbol* p0, void* p1, int p2, int p3, double p4, double p5, double p6, double p7);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void EndSymbol(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetSymbolName(DwfSymbolToolkit.Symbol* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* GetSymbolName(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* GetSymbolType(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetSymbolWidth(DwfSymbolToolkit.Symbol* p0, double p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetSymbolHeight(DwfSymbolToolkit.Symbol* p0, double p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe double GetSymbolWidth(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe double GetSymbolHeight(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetSymbolUnit(DwfSymbolToolkit.Symbol* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* GetSymbolUnit(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void SetSymbolLabel(DwfSymbolToolkit.Symbol* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* GetSymbolLabel(DwfSymbolToolkit.Symbol* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.Symbol* AddSymbolData(DwfSymbolToolkit.Symbol* p0, char* p1, void* p2, uint p3);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.Symbol* CloseSymbol(DwfSymbolToolkit.Symbol* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public static unsafe void EndSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.EndSymbol(p0);
+	public static unsafe void SetSymbolName(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolName(p0, p1);
+	public static unsafe char* GetSymbolName(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolName(p0);
+	public static unsafe char* GetSymbolType(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolType(p0);
+	public static unsafe void SetSymbolWidth(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolWidth(p0, p1);
+	public static unsafe void SetSymbolHeight(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolHeight(p0, p1);
+	public static unsafe double GetSymbolWidth(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolWidth(p0);
+	public static unsafe double GetSymbolHeight(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolHeight(p0);
+	public static unsafe void SetSymbolUnit(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolUnit(p0, p1);
+	public static unsafe char* GetSymbolUnit(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolUnit(p0);
+	public static unsafe void SetSymbolLabel(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolLabel(p0, p1);
+	public static unsafe char* GetSymbolLabel(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolLabel(p0);
+	public static unsafe DwfSymbolToolkit.Symbol* AddSymbolData(DwfSymbolToolkit.Symbol* p0, char* p1, void* p2, uint p3) => DwfSymbolToolkit.SymbolToolkit.AddSymbolData(p0, p1, p2, p3);
+	public static unsafe DwfSymbolToolkit.Symbol* CloseSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.CloseSymbol(p0);
+	[DllImport("msvcrt", EntryPoint = "malloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateBlock(uint p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", EntryPoint = "??4exception@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.exception* AssignException(std.exception* p0, std.exception* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", EntryPoint = "free", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FreeBlock(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", EntryPoint = "??1exception@std@@UAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DisposeException(std.exception* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void CreateSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void OpenSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void ListSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void DisposeSymbolIter(DwfSymbolToolkit.SymbolIter* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.Symbol* NextSymbol(DwfSymbolToolkit.SymbolIter* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.SymbolIter* CreateSymbolIter(DwfSymbolToolkit.SymbolLibrary* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void RemoveSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.Symbol* FindSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void RenameSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char* p2);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void AddSymbol(DwfSymbolToolkit.SymbolLibrary* p0, DwfSymbolToolkit.Symbol* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.SymbolLibrary* OpenLibraryWithPaths(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.SymbolLibrary* OpenLibraryAt(DwfSymbolToolkit.SymbolLibrary* p0, char* p1);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe DwfSymbolToolkit.SymbolLibrary* CloseSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0);
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int GetStringLength(char* p0);
+	public static unsafe void CreateSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbolLibrary(p0);
+	public static unsafe void OpenSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibrary(p0, p1);
+	public static unsafe void ListSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.ListSymbolLibrary(p0, p1, p2, p3);
+	public static unsafe void DisposeSymbolIter(DwfSymbolToolkit.SymbolIter* p0) => DwfSymbolToolkit.SymbolToolkit.DisposeSymbolIter(p0);
+	public static unsafe DwfSymbolToolkit.Symbol* NextSymbol(DwfSymbolToolkit.SymbolIter* p0) => DwfSymbolToolkit.SymbolToolkit.NextSymbol(p0);
+	public static unsafe DwfSymbolToolkit.SymbolIter* CreateSymbolIter(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbolIter(p0);
+	public static unsafe void RemoveSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.RemoveSymbol(p0, p1);
+	public static unsafe DwfSymbolToolkit.Symbol* FindSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.FindSymbol(p0, p1);
+	public static unsafe void RenameSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char* p2) => DwfSymbolToolkit.SymbolToolkit.RenameSymbol(p0, p1, p2);
+	public static unsafe void AddSymbol(DwfSymbolToolkit.SymbolLibrary* p0, DwfSymbolToolkit.Symbol* p1) => DwfSymbolToolkit.SymbolToolkit.AddSymbol(p0, p1);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenLibraryWithPaths(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.OpenLibraryWithPaths(p0, p1, p2, p3);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenLibraryAt(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.OpenLibraryAt(p0, p1);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* CloseSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CloseSymbolLibrary(p0);
+	public static unsafe int GetStringLength(char* p0) => DwfSymbolToolkit.SymbolToolkit.GetStringLength(p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char** SplitString(char* p0, int* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void __CxxUnregisterExceptionObject(void* p0, int p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int __CxxQueryExceptionSize();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __CxxDetectRethrow(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __CxxRegisterExceptionObject(void* p0, void* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void GetTextBounds(char* p0, char* p1, double* p2, double* p3, double* p4, double* p5);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?append@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV12@PB_WI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBuilder* AppendTextCount(std.StdStringBuilder* p0, char* p1, uint p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?append@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV12@ABV12@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBuilder* AppendBuilder(std.StdStringBuilder* p0, std.StdStringBuilder* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??4?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBuilder* AssignBuilder(std.StdStringBuilder* p0, std.StdStringBuilder* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?c_str@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QBEPB_WXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char* GetBuilderText(std.StdStringBuilder* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?empty@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QBE_NXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool IsBuilderEmpty(std.StdStringBuilder* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetTextCharset(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int LPtoDP(HDC__* p0, tagPOINT* p1, int p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint wcstoul(char* p0, char** p1, int p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe double wcstod(char* p0, char** p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??$?8_WU?$char_traits@_W@std@@V?$allocator@_W@1@@std@@YA_NABV?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@0@PB_W@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern unsafe bool BuilderEquals(std.StdStringBuilder* p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char* _wsetlocale(int p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char* wcsstr(char* p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetPath(HDC__* p0, tagPOINT* p1, byte* p2, int p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FlattenPath(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetBkMode(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetObjectType(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetTextAlign(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetTextColor(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetBkColor(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetObjectW(void* p0, int p1, void* p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* GetCurrentObject(HDC__* p0, uint p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int FindClose(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* FindFirstFileW(char* p0, _WIN32_FIND_DATAW* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HENHMETAFILE__* CloseEnhMetaFile(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* CreateEnhMetaFileW(HDC__* p0, char* p1, tagRECT* p2, char* p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetEnhMetaFileHeader(HENHMETAFILE__* p0, uint p1, tagENHMETAHEADER* p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteEnhMetaFile(HENHMETAFILE__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HENHMETAFILE__* GetEnhMetaFileW(char* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int CloseClipboard();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* GetClipboardData(uint p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int IsClipboardFormatAvailable(uint p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int OpenClipboard(HWND__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetVersionExW(_OSVERSIONINFOW* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int EndPath(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int MoveToEx(HDC__* p0, int p1, int p2, tagPOINT* p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int BeginPath(HDC__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char* wcsncpy(char* p0, char* p1, uint p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int PlayEnhMetaFileRecord(HDC__* p0, tagHANDLETABLE* p1, tagENHMETARECORD* p2, uint p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetCurrentPositionEx(HDC__* p0, tagPOINT* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int ReleaseDC(HWND__* p0, HDC__* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetGlyphOutlineW(HDC__* p0, uint p1, uint p2, _GLYPHMETRICS* p3, uint p4, void* p5, _MAT2* p6);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* SelectObject(HDC__* p0, void* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* GetDC(HWND__* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HFONT__* CreateFontIndirectW(tagLOGFONTW* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteObject(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int _wcsicmp(char* p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void free(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* realloc(void* p0, uint p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* malloc(uint p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??0?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBuilder* CreateBuilder(std.StdStringBuilder* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "??4?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV01@PB_W@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.StdStringBuilder* AssignText(std.StdStringBuilder* p0, char* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetOutlineTextMetricsW(HDC__* p0, uint p1, _OUTLINETEXTMETRICW* p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetTextMetricsW(HDC__* p0, tagTEXTMETRICW* p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetDeviceCaps(HDC__* p0, int p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("user32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern int GetSystemMetrics(int p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* GetStockObject(int p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetCharABCWidthsW(HDC__* p0, uint p1, uint p2, _ABC* p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetRasterizerCaps(_RASTERIZER_STATUS* p0, uint p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern uint GetVersion();
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern int __crt_dll_initialize();
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public static extern int __crt_dll_terminate();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	/// <summary>
+	/// Sets up the module's native state: the module is attached and initialized.
+	/// </summary>
+	public static int __crt_dll_initialize()
+	{
+		__native_vcclrit_reason = 1u;
+		IsInitialized = true;
+		return 1;
+	}
+	/// <summary>
+	/// Tears the module's native state down again: the module is detached.
+	/// </summary>
+	public static int __crt_dll_terminate()
+	{
+		IsInitialized = false;
+		__native_vcclrit_reason = 0u;
+		return 1;
+	}
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int InterlockedCompareExchange(int* p0, int p1, int p2);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int InterlockedExchange(int* p0, int p1);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolFontRotation(DwfSymbolToolkit.Symbol* p0, double p1);
@@ -298,55 +282,55 @@ internal partial class Module1
 	public static extern unsafe void AddSymbolPolyline(DwfSymbolToolkit.Symbol* p0, double* p1, int p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolLineWeight(DwfSymbolToolkit.Symbol* p0, double p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int UnmapViewOfFile(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HENHMETAFILE__* SetWinMetaFileBits(uint p0, byte* p1, HDC__* p2, tagMETAFILEPICT* p3);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* MapViewOfFile(void* p0, uint p1, uint p2, uint p3, uint p4);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int CloseHandle(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* CreateFileMappingW(void* p0, _SECURITY_ATTRIBUTES* p1, uint p2, uint p3, uint p4, char* p5);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* CreateFileW(char* p0, uint p1, uint p2, _SECURITY_ATTRIBUTES* p3, uint p4, uint p5, void* p6);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _getFiberPtrId();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void _amsg_exit(int p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern void __security_init_cookie();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("kernel32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcm80", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void ReportError(string p0, Exception p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcm80", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void ReportMessage(string p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcm80", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void ReportFatal();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcm80", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void ChainException(Exception p0, Exception p1);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcm80", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void RegisterExitHandler(EventHandler p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void _cexit();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", EntryPoint = "?terminate@@YAXXZ", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void terminate();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.locale.facet* AddRefFacet(std.locale.facet* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?_Lockit_ctor@_Lockit@std@@SAXH@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void LockFacetMutex(int p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcp80", EntryPoint = "?_Lockit_dtor@_Lockit@std@@SAXH@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void UnlockFacetMutex(int p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern void abort();
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _encode_pointer(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _decode_pointer(void* p0);
-	[DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* _encoded_null();
 
 	internal static unsafe DwfStringUtil* GetStringUtil(DwfStringUtil* _this)

@@ -1,0 +1,354 @@
+// Stand-in for the native DWF symbol toolkit (namespace DwfSymbolToolkit) that the symbol
+// library's Module1 calls; the toolkit itself is not in the files and no registry serves it.
+// The callers own the memory blocks (48 bytes for a symbol, 4 for a library, freed with free);
+// the stand-in keeps an id into its own tables at the start of each block. The blocks it makes
+// itself (copies, the library's own symbols, iterators) come from malloc as well.
+//
+// A library file is a DWF 6 package: the 12-byte header "(DWF V06.00)" followed by a zip that
+// holds symbols.xml (each symbol's fields, in order) and each symbol's image under its file name.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Xml.Linq;
+
+namespace DwfSymbolToolkit
+{
+    public struct Symbol { }
+    public struct SymbolLibrary { }
+    public struct SymbolIter { }
+
+    public static unsafe class SymbolToolkit
+    {
+        const string Header = "(DWF V06.00)";
+
+        class SymbolData
+        {
+            public string Label = "";
+            public string Unit = "";
+            public double Width;
+            public double Height;
+            public string Type = "";
+            public string Name = "";
+            public byte[] Data = new byte[0];
+            public int Edits;
+            public readonly Dictionary<string, IntPtr> Native = new Dictionary<string, IntPtr>();
+
+            public SymbolData Copy()
+            {
+                return new SymbolData { Label = Label, Unit = Unit, Width = Width, Height = Height, Type = Type, Name = Name, Data = Data };
+            }
+        }
+
+        class Iterator
+        {
+            public List<IntPtr> Symbols;
+            public int Next;
+        }
+
+        static readonly Dictionary<int, SymbolData> _symbols = new Dictionary<int, SymbolData>();
+        static readonly Dictionary<int, List<IntPtr>> _libraries = new Dictionary<int, List<IntPtr>>();
+        static readonly Dictionary<int, Iterator> _iterators = new Dictionary<int, Iterator>();
+        static int _nextId = 1;
+
+        [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
+        static extern void* malloc(UIntPtr size);
+
+        static int Register<T>(Dictionary<int, T> table, T value, void* block)
+        {
+            lock (table)
+            {
+                int id = _nextId++;
+                table[id] = value;
+                *(int*)block = id;
+                return id;
+            }
+        }
+
+        static SymbolData Data(Symbol* symbol)
+        {
+            return _symbols[*(int*)symbol];
+        }
+
+        static List<IntPtr> Library(SymbolLibrary* library)
+        {
+            return _libraries[*(int*)library];
+        }
+
+        static Symbol* Place(SymbolData data, Symbol* block)
+        {
+            Register(_symbols, data, block);
+            return block;
+        }
+
+        static string Text(char* text)
+        {
+            return text == null ? "" : new string(text);
+        }
+
+        /// <summary>
+        /// The symbol's field as a native string that stays valid until the field changes.
+        /// </summary>
+        static char* Native(SymbolData data, string field, string value)
+        {
+            IntPtr native;
+            if (data.Native.TryGetValue(field, out native))
+            {
+                if (new string((char*)native) == value)
+                    return (char*)native;
+                Marshal.FreeHGlobal(native);
+            }
+            native = Marshal.StringToHGlobalUni(value);
+            data.Native[field] = native;
+            return (char*)native;
+        }
+
+        /// <summary>
+        /// The extension of the image format that data starts with.
+        /// </summary>
+        static string ImageExtension(byte[] data)
+        {
+            if (data.Length >= 8 && data.Take(8).SequenceEqual(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }))
+                return ".png";
+            if (data.Length >= 3 && data[0] == 0xFF && data[1] == 0xD8 && data[2] == 0xFF)
+                return ".jpg";
+            if (data.Length >= 2 && data[0] == (byte)'B' && data[1] == (byte)'M')
+                return ".bmp";
+            throw new ArgumentException("The symbol data is not a PNG, JPEG or BMP image.");
+        }
+
+        // A symbol.
+
+        public static Symbol* CloseSymbol(Symbol* block)
+        {
+            return Place(new SymbolData(), block);
+        }
+
+        public static Symbol* AddSymbolData(Symbol* block, char* name, void* data, uint size)
+        {
+            byte[] bytes = new byte[size];
+            Marshal.Copy((IntPtr)data, bytes, 0, (int)size);
+            string label = Text(name);
+            return Place(new SymbolData { Label = label, Data = bytes, Type = label + ImageExtension(bytes) }, block);
+        }
+
+        public static Symbol* CreateSymbol(Symbol* original)
+        {
+            return Place(Data(original).Copy(), (Symbol*)malloc((UIntPtr)48));
+        }
+
+        public static char* GetSymbolLabel(Symbol* symbol) { return Native(Data(symbol), "Label", Data(symbol).Label); }
+        public static void SetSymbolLabel(Symbol* symbol, char* value) { Data(symbol).Label = Text(value); }
+        public static char* GetSymbolUnit(Symbol* symbol) { return Native(Data(symbol), "Unit", Data(symbol).Unit); }
+        public static void SetSymbolUnit(Symbol* symbol, char* value) { Data(symbol).Unit = Text(value); }
+        public static char* GetSymbolName(Symbol* symbol) { return Native(Data(symbol), "Name", Data(symbol).Name); }
+        public static void SetSymbolName(Symbol* symbol, char* value) { Data(symbol).Name = Text(value); }
+        public static char* GetSymbolType(Symbol* symbol) { return Native(Data(symbol), "Type", Data(symbol).Type); }
+        public static double GetSymbolWidth(Symbol* symbol) { return Data(symbol).Width; }
+        public static void SetSymbolWidth(Symbol* symbol, double value) { Data(symbol).Width = value; }
+        public static double GetSymbolHeight(Symbol* symbol) { return Data(symbol).Height; }
+        public static void SetSymbolHeight(Symbol* symbol, double value) { Data(symbol).Height = value; }
+
+        /// <summary>
+        /// Opens an edit of the symbol; edits nest.
+        /// </summary>
+        public static void EndSymbol(Symbol* symbol)
+        {
+            Data(symbol).Edits++;
+        }
+
+        /// <summary>
+        /// Closes the edit that EndSymbol opened.
+        /// </summary>
+        public static void BeginSymbol(Symbol* symbol)
+        {
+            SymbolData data = Data(symbol);
+            if (data.Edits == 0)
+                throw new InvalidOperationException("The symbol is not being edited.");
+            data.Edits--;
+        }
+
+        // A library.
+
+        public static SymbolLibrary* CloseSymbolLibrary(SymbolLibrary* block)
+        {
+            Register(_libraries, new List<IntPtr>(), block);
+            return block;
+        }
+
+        public static SymbolLibrary* OpenLibraryAt(SymbolLibrary* block, char* file)
+        {
+            return OpenLibraryWithPaths(block, file, null, 0);
+        }
+
+        public static SymbolLibrary* OpenLibraryWithPaths(SymbolLibrary* block, char* file, char** requiredResources, int count)
+        {
+            List<IntPtr> symbols = ReadPackage(Text(file), requiredResources, count);
+            Register(_libraries, symbols, block);
+            return block;
+        }
+
+        public static void ListSymbolLibrary(SymbolLibrary* library, char* file, char** requiredResources, int count)
+        {
+            _libraries[*(int*)library] = ReadPackage(Text(file), requiredResources, count);
+        }
+
+        public static void CreateSymbolLibrary(SymbolLibrary* library)
+        {
+            _libraries.Remove(*(int*)library);
+        }
+
+        public static void AddSymbol(SymbolLibrary* library, Symbol* symbol)
+        {
+            Library(library).Add((IntPtr)CreateSymbol(symbol));
+        }
+
+        public static Symbol* FindSymbol(SymbolLibrary* library, char* name)
+        {
+            string label = Text(name);
+            return (Symbol*)Library(library).FirstOrDefault(s => Data((Symbol*)s).Label == label);
+        }
+
+        public static void RenameSymbol(SymbolLibrary* library, char* oldName, char* newName)
+        {
+            Symbol* symbol = FindSymbol(library, oldName);
+            if (symbol != null)
+                Data(symbol).Label = Text(newName);
+        }
+
+        public static void RemoveSymbol(SymbolLibrary* library, char* name)
+        {
+            Symbol* symbol = FindSymbol(library, name);
+            if (symbol != null)
+                Library(library).Remove((IntPtr)symbol);
+        }
+
+        public static SymbolIter* CreateSymbolIter(SymbolLibrary* library)
+        {
+            SymbolIter* block = (SymbolIter*)malloc((UIntPtr)4);
+            Register(_iterators, new Iterator { Symbols = new List<IntPtr>(Library(library)) }, block);
+            return block;
+        }
+
+        public static Symbol* NextSymbol(SymbolIter* iterator)
+        {
+            Iterator state = _iterators[*(int*)iterator];
+            return state.Next < state.Symbols.Count ? (Symbol*)state.Symbols[state.Next++] : null;
+        }
+
+        public static void DisposeSymbolIter(SymbolIter* iterator)
+        {
+            _iterators.Remove(*(int*)iterator);
+        }
+
+        // The package.
+
+        /// <summary>
+        /// Writes the library as a DWF 6 package.
+        /// </summary>
+        public static void OpenSymbolLibrary(SymbolLibrary* library, char* file)
+        {
+            MemoryStream zip = new MemoryStream();
+            using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            {
+                XElement manifest = new XElement("Symbols");
+                foreach (IntPtr pointer in Library(library))
+                {
+                    SymbolData data = Data((Symbol*)pointer);
+                    manifest.Add(new XElement("Symbol",
+                        new XAttribute("Name", data.Label), new XAttribute("Description", data.Unit),
+                        new XAttribute("XOffset", data.Height.ToString("R", CultureInfo.InvariantCulture)),
+                        new XAttribute("YOffset", data.Width.ToString("R", CultureInfo.InvariantCulture)),
+                        new XAttribute("Filename", data.Type), new XAttribute("ThumbnailFilename", data.Name)));
+                    if (data.Data.Length > 0)
+                    {
+                        using (Stream entry = archive.CreateEntry(data.Type).Open())
+                            entry.Write(data.Data, 0, data.Data.Length);
+                    }
+                }
+                using (Stream entry = archive.CreateEntry("symbols.xml").Open())
+                    new XDocument(manifest).Save(entry);
+            }
+            using (FileStream output = File.Create(Text(file)))
+            {
+                byte[] header = Encoding.ASCII.GetBytes(Header);
+                output.Write(header, 0, header.Length);
+                zip.WriteTo(output);
+            }
+        }
+
+        /// <summary>
+        /// 1 when the file is a package this toolkit reads, else 0.
+        /// </summary>
+        public static int GetStringLength(char* file)
+        {
+            try
+            {
+                ReadPackage(Text(file), null, 0);
+                return 1;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Reads the package's symbols into new blocks; a required resource that the package
+        /// does not hold throws.
+        /// </summary>
+        static List<IntPtr> ReadPackage(string file, char** requiredResources, int count)
+        {
+            byte[] content = File.ReadAllBytes(file);
+            if (content.Length < Header.Length || Encoding.ASCII.GetString(content, 0, Header.Length) != Header)
+                throw new InvalidDataException(file + " is not a DWF 6 package.");
+            List<SymbolData> symbols = new List<SymbolData>();
+            HashSet<string> resources = new HashSet<string>();
+            using (ZipArchive archive = new ZipArchive(new MemoryStream(content, Header.Length, content.Length - Header.Length)))
+            {
+                ZipArchiveEntry manifest = archive.GetEntry("symbols.xml");
+                if (manifest == null)
+                    throw new InvalidDataException(file + " holds no symbols.");
+                foreach (ZipArchiveEntry entry in archive.Entries)
+                    resources.Add(entry.FullName);
+                using (Stream input = manifest.Open())
+                {
+                    foreach (XElement element in XDocument.Load(input).Root.Elements("Symbol"))
+                    {
+                        SymbolData data = new SymbolData
+                        {
+                            Label = (string)element.Attribute("Name"),
+                            Unit = (string)element.Attribute("Description"),
+                            Height = double.Parse((string)element.Attribute("XOffset"), CultureInfo.InvariantCulture),
+                            Width = double.Parse((string)element.Attribute("YOffset"), CultureInfo.InvariantCulture),
+                            Type = (string)element.Attribute("Filename"),
+                            Name = (string)element.Attribute("ThumbnailFilename"),
+                        };
+                        ZipArchiveEntry image = archive.GetEntry(data.Type);
+                        if (image != null)
+                        {
+                            MemoryStream bytes = new MemoryStream();
+                            using (Stream input2 = image.Open())
+                                input2.CopyTo(bytes);
+                            data.Data = bytes.ToArray();
+                        }
+                        if (data.Name.Length > 0)
+                            resources.Add(data.Name);
+                        symbols.Add(data);
+                    }
+                }
+            }
+            for (int i = 0; i < count; i++)
+            {
+                string resource = Text(requiredResources[i]);
+                if (!resources.Contains(resource))
+                    throw new FileNotFoundException(file + " does not hold the resource " + resource + ".", resource);
+            }
+            return symbols.Select(data => (IntPtr)Place(data, (Symbol*)malloc((UIntPtr)48))).ToList();
+        }
+    }
+}
