@@ -397,8 +397,9 @@ internal partial class Module1
 	internal static unsafe char** ToNativeWideArray(string[] strings)
 	{
 		// One extra slot holds the null terminator that FreeNativeWideArray relies on to stop.
+		// A slot holds a pointer, 8 bytes on a 64-bit runtime.
 		uint count = (uint)(strings.Length + 1);
-		uint size = count <= 1073741823u ? count << 2 : uint.MaxValue;
+		uint size = count <= uint.MaxValue / (uint)sizeof(char*) ? count * (uint)sizeof(char*) : uint.MaxValue;
 		char** result = (char**)AllocateMemory(size);
 		int index = 0;
 		for (; index < strings.Length; index++)
