@@ -264,21 +264,24 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
 
 
             // Non-empty cells in hidden or hover-expanded columns are shaded light gray, and
-            // pinned columns go back to white.
+            // pinned columns go back to white. Setting a sub item's colour repaints the list, so
+            // it is set only when it changes; otherwise the list repaints without end.
             if (chCurrent.Status == (int)ColumnHeaderEx.ColumnStatus.Hide || chCurrent.Status == (int)ColumnHeaderEx.ColumnStatus.UnHide)
             {
                 if (e.SubItem.Text != string.Empty)
                 {
                     Color backColor = Color.LightGray;
 
-                    e.SubItem.BackColor = backColor;
+                    if (e.SubItem.BackColor != backColor)
+                        e.SubItem.BackColor = backColor;
                 }
             }
 
             if (chCurrent.Status == (int)ColumnHeaderEx.ColumnStatus.Pinned)
             {
                 Color backColor = Color.White;
-                e.SubItem.BackColor = backColor;
+                if (e.SubItem.BackColor != backColor)
+                    e.SubItem.BackColor = backColor;
             }
             base.OnDrawSubItem(e);
         }
