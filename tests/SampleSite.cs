@@ -75,13 +75,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Waits up to a minute for a window whose title matches name; returns its id.
+        /// Waits up to a minute for a shown window whose title matches name; returns its id.
         /// </summary>
         public static string WaitForWindow(string name)
         {
             for (int i = 0; i < 600; i++)
             {
-                string found = XDoTool("search --name \"" + name + "\"").Split('\n')[0].Trim();
+                string found = XDoTool("search --onlyvisible --name \"" + name + "\"").Split('\n')[0].Trim();
                 if (found.Length > 0)
                     return found;
                 Thread.Sleep(100);

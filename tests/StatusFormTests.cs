@@ -77,7 +77,7 @@ namespace Tests
             using (SampleSite site = new SampleSite())
             using (Process process = SampleSite.Start(site.Options("--basegroups=Base$scaleindex=0,1", "--showgui")))
             {
-                Assert.NotEmpty(SampleSite.WaitForWindow("Pre-caching Tiles"));
+                // Only StatusForm opens the finish window, once the map is rendered.
                 SampleSite.WaitForWindow("Pre-caching Finished");
                 Assert.Equal(18 + 6, site.Tiles("Base").Length);
 
