@@ -179,25 +179,17 @@ namespace Tests
             Assert.Equal(40.25, config.OverrideExtent.Value.MaxY);
         }
 
-        static CacheTileSettings Open(SampleSite site, params string[] options)
-        {
-            BatchConfig config = CommandLineHelper.GenerateConfig(site.Options(options).ToList());
-            ConnectionStatus status;
-            SiteConnection connection = SiteManager.GetInstance().CreateConnection(config.SiteUrl, config.Username, "admin", out status);
-            return new CacheTileSettings(connection, config);
-        }
-
         [Fact]
         public void CachedMapCountsTheTilesOfTheMapOrOfTheOverrideExtent()
         {
             using (SampleSite site = new SampleSite())
             {
-                CachedMap whole = Open(site, "--basegroups=Base$scaleindex=0,1", "--basegroups=Roads$scaleindex=2").Map;
+                CachedMap whole = site.Open("--basegroups=Base$scaleindex=0,1", "--basegroups=Roads$scaleindex=2").Map;
                 Assert.Equal(26, whole.TotalTiles);
                 Assert.Equal(new[] { "Base", "Roads" }, whole.BaseLayerGroups);
                 Assert.Equal(0, whole.RowTileOffset);
 
-                CachedMap part = Open(site, "--basegroups=Base$scaleindex=0", "--extent=-87.7,43.72,-87.65,43.75").Map;
+                CachedMap part = site.Open("--basegroups=Base$scaleindex=0", "--extent=-87.7,43.72,-87.65,43.75").Map;
                 Assert.Equal(6, part.TotalTiles);
                 Assert.Equal(1, part.RowTileOffset);
                 Assert.Equal(2, part.ColTileOffset);
@@ -210,11 +202,11 @@ namespace Tests
             using (SampleSite site = new SampleSite())
             {
                 File.Delete(Path.Combine(site.Folder, "Library/Samples/Layers/Parcels.LayerDefinition"));
-                CacheTileSettings settings = Open(site, "--basegroups=Base$scaleindex=0", "--extent=-87.7,43.72,-87.65,43.75", "--threadcount=4");
+                CacheTileSettings settings = site.Open("--basegroups=Base$scaleindex=0", "--extent=-87.7,43.72,-87.65,43.75", "--threadcount=4");
                 Assert.Throws<FileNotFoundException>(() => settings.RenderAll());
                 Assert.Empty(settings.Map.FailedTilesQueue);
 
-                settings = Open(site, "--basegroups=Base$scaleindex=0", "--extent=-87.7,43.72,-87.65,43.75", "--threadcount=4");
+                settings = site.Open("--basegroups=Base$scaleindex=0", "--extent=-87.7,43.72,-87.65,43.75", "--threadcount=4");
                 List<string> failed = new List<string>();
                 HashSet<int> threads = new HashSet<int>();
                 settings.BeginRenderingTile += delegate { threads.Add(Thread.CurrentThread.ManagedThreadId); };
@@ -238,7 +230,7 @@ namespace Tests
         {
             using (SampleSite site = new SampleSite())
             {
-                CacheTileSettings settings = Open(site, "--basegroups=Base$scaleindex=0,1");
+                CacheTileSettings settings = site.Open("--basegroups=Base$scaleindex=0,1");
                 int finishedScales = 0;
                 settings.FinishRenderingTile += delegate(CallbackStates state, CachedMap map, string group, int scaleIndex, int row, int column, ref bool cancel) { cancel = true; };
                 settings.FinishRenderingScale += delegate { finishedScales++; };

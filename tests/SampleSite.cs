@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Autodesk.MapGuide.Studio.PreCacheTiles;
+using Autodesk.MapGuide.Studio.Site;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,6 +50,17 @@ namespace Tests
         public string[] Options(params string[] more)
         {
             return new[] { "--siteurl=" + Folder, "--username=Administrator", "--password=" + Password, "--mapdefinitions=" + Map }.Concat(more).ToArray();
+        }
+
+        /// <summary>
+        /// The run that the options give, on this site, as CacheTilesController builds it.
+        /// </summary>
+        public CacheTileSettings Open(params string[] more)
+        {
+            BatchConfig config = CommandLineHelper.GenerateConfig(Options(more).ToList());
+            ConnectionStatus status;
+            SiteConnection connection = SiteManager.GetInstance().CreateConnection(config.SiteUrl, config.Username, "admin", out status);
+            return new CacheTileSettings(connection, config);
         }
 
         public static Process Start(string[] options)

@@ -30,13 +30,6 @@ namespace Tests
             return ((Control)form.GetType().GetField(name, Private).GetValue(form)).Text;
         }
 
-        static StatusForm Open(SampleSite site, params string[] options)
-        {
-            BatchConfig config = CommandLineHelper.GenerateConfig(site.Options(options).ToList());
-            ConnectionStatus status;
-            SiteConnection connection = SiteManager.GetInstance().CreateConnection(config.SiteUrl, config.Username, "admin", out status);
-            return new StatusForm(new CacheTileSettings(connection, config));
-        }
 
         /// <summary>
         /// Calls answer on each visible form other than except, every tenth of a second, while
@@ -90,7 +83,7 @@ namespace Tests
         public void StatusFormShowsTheMapAndMovesItsCounters()
         {
             using (SampleSite site = new SampleSite())
-            using (StatusForm form = Open(site, "--basegroups=Base$scaleindex=0"))
+            using (StatusForm form = new StatusForm(site.Open("--basegroups=Base$scaleindex=0")))
             {
                 Assert.Equal("Town", Label(form, "lbl_MapName"));
                 Assert.Equal("Library://Samples/Maps/", Label(form, "lbl_PathInfo"));
@@ -115,7 +108,7 @@ namespace Tests
         public void ProgressBarIsClampedAndANegativeEstimateIsInsufficientTime()
         {
             using (SampleSite site = new SampleSite())
-            using (StatusForm form = Open(site, "--basegroups=Base$scaleindex=0"))
+            using (StatusForm form = new StatusForm(site.Open("--basegroups=Base$scaleindex=0")))
             {
                 form.GetType().GetField("_cachedTileCount", Private).SetValue(form, 40L);
                 Call(form, "DisplayProgress", null, "Base", 0, 0, 0, TimeSpan.FromSeconds(-5), false);
@@ -134,7 +127,7 @@ namespace Tests
                 string definition = File.ReadAllText(parcels);
                 File.Delete(parcels);
                 File.Delete(Path.Combine(site.Folder, "Library/Samples/Layers/Roads.LayerDefinition"));
-                StatusForm form = Open(site, "--basegroups=Base$scaleindex=0", "--basegroups=Roads$scaleindex=2");
+                StatusForm form = new StatusForm(site.Open("--basegroups=Base$scaleindex=0", "--basegroups=Roads$scaleindex=2"));
                 CacheTileSettings settings = (CacheTileSettings)form.GetType().GetField("_tileSetting", Private).GetValue(form);
                 int failures = 0;
                 settings.FailedRenderingTile += delegate
@@ -185,7 +178,7 @@ namespace Tests
         public void CancelAndCloseAskFirstAndNoLetsTheRunGoOn()
         {
             using (SampleSite site = new SampleSite())
-            using (StatusForm form = Open(site, "--basegroups=Base$scaleindex=0"))
+            using (StatusForm form = new StatusForm(site.Open("--basegroups=Base$scaleindex=0")))
             {
                 List<string> asked = new List<string>();
                 FormClosingEventArgs closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
