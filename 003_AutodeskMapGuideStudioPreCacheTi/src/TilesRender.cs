@@ -15,7 +15,6 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
         CacheTileSettings _settings;
         int _scaleIndex;
         string _group;
-        string _mapName;
         Queue<KeyValuePair<int, int>> _pending = new Queue<KeyValuePair<int, int>>();
         HashSet<KeyValuePair<int, int>> _tileSet = new HashSet<KeyValuePair<int, int>>();
         Queue<EventPassing> _events = new Queue<EventPassing>();
@@ -34,7 +33,6 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
             _settings = settings;
             _scaleIndex = scaleIndex;
             _group = group;
-            _mapName = mapName;
 
             List<KeyValuePair<int, int>> tiles = new List<KeyValuePair<int, int>>();
             for (int row = 0; row < rows; row++)
