@@ -123,7 +123,8 @@ namespace Tests
 
         TreeGrid ShowTree(TreeGridNode root)
         {
-            TreeGrid tree = new TreeGrid { View = View.Details, Bounds = new Rectangle(0, 0, 600, 300) };
+            TreeGrid tree = new TreeGrid { View = View.Details, Bounds = new Rectangle(0, 0, 600, 300), CheckBoxImageList = new ImageList() };
+            tree.CheckBoxImageList.Images.Add(new Bitmap(16, 16));
             tree.Columns.Add(new ColumnHeaderEx { Text = "Node", Width = 300 });
             ListViewGroup group = new ListViewGroup("Layers");
             tree.Groups.Add(group);
@@ -192,10 +193,14 @@ namespace Tests
             Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Space));
             Assert.Equal(new[] { "root", "c1" }, tree.CheckedNodes.Select(n => n.Text));
 
+            Rectangle checkBox = root.Children[0].GetBounds(ItemBoundsPortion.Icon);
+            Raise(tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, checkBox.X + checkBox.Width / 2, checkBox.Y + checkBox.Height / 2, 0));
+            Assert.Equal(new[] { "root" }, tree.CheckedNodes.Select(n => n.Text));
+
             Raise(tree, "OnMouseDoubleClick", MouseAt(tree, root.Children[1], 0, MouseButtons.Left));
             Assert.False(root.Children[1].IsChecked);
             Assert.Equal((int)TreeGridNode.CheckStatus.Disabled, root.Children[1].ImageIndex);
-            Assert.Equal(2, raised);
+            Assert.Equal(3, raised);
 
             tree.ClearRoot();
             Assert.Empty(tree.Root.Children);
