@@ -54,13 +54,14 @@ namespace DwfSymbolToolkit
         static readonly Dictionary<int, List<IntPtr>> _libraries = new Dictionary<int, List<IntPtr>>();
         static readonly Dictionary<int, Iterator> _iterators = new Dictionary<int, Iterator>();
         static int _nextId = 1;
+        static readonly object _idLock = new object();
 
         [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
         static extern void* malloc(UIntPtr size);
 
         static int Register<T>(Dictionary<int, T> table, T value, void* block)
         {
-            lock (table)
+            lock (_idLock)
             {
                 int id = _nextId++;
                 table[id] = value;
@@ -187,14 +188,13 @@ namespace DwfSymbolToolkit
 
         public static SymbolLibrary* OpenLibraryWithPaths(SymbolLibrary* block, char* file, char** requiredResources, int count)
         {
-            List<IntPtr> symbols = ReadPackage(Text(file), requiredResources, count);
-            Register(_libraries, symbols, block);
+            Register(_libraries, Place(ReadPackage(Text(file), requiredResources, count)), block);
             return block;
         }
 
         public static void ListSymbolLibrary(SymbolLibrary* library, char* file, char** requiredResources, int count)
         {
-            _libraries[*(int*)library] = ReadPackage(Text(file), requiredResources, count);
+            _libraries[*(int*)library] = Place(ReadPackage(Text(file), requiredResources, count));
         }
 
         public static void CreateSymbolLibrary(SymbolLibrary* library)
@@ -298,10 +298,10 @@ namespace DwfSymbolToolkit
         }
 
         /// <summary>
-        /// Reads the package's symbols into new blocks; a required resource that the package
-        /// does not hold throws.
+        /// Reads the package's symbols; a required resource that the package does not hold
+        /// throws.
         /// </summary>
-        static List<IntPtr> ReadPackage(string file, char** requiredResources, int count)
+        static List<SymbolData> ReadPackage(string file, char** requiredResources, int count)
         {
             byte[] content = File.ReadAllBytes(file);
             if (content.Length < Header.Length || Encoding.ASCII.GetString(content, 0, Header.Length) != Header)
@@ -348,6 +348,14 @@ namespace DwfSymbolToolkit
                 if (!resources.Contains(resource))
                     throw new FileNotFoundException(file + " does not hold the resource " + resource + ".", resource);
             }
+            return symbols;
+        }
+
+        /// <summary>
+        /// The symbols in new blocks of their own.
+        /// </summary>
+        static List<IntPtr> Place(List<SymbolData> symbols)
+        {
             return symbols.Select(data => (IntPtr)Place(data, (Symbol*)malloc((UIntPtr)48))).ToList();
         }
     }
