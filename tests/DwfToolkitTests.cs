@@ -118,6 +118,8 @@ namespace Tests
             read.RemoveSymbol("Dot");
             Assert.Equal(new[] { "Sun|Star.png|A star|1.5|-2|Star_thumb.png" }, Fields(read.GetSymbols()));
 
+            Assert.ThrowsAny<IOException>(() => read.Write(Path.Combine(folder, "missing", "symbols.dwf")));
+
             read.Close();
             read.Close();
             opened.Dispose();

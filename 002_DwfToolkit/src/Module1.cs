@@ -582,7 +582,8 @@ internal partial class Module1
 
 	internal static unsafe int IsTransparentBackground(Autodesk.Gis.DwfToolkit.EmfReader* _this, HDC__* hEnumDC)
 	{
-		return GetBkMode(hEnumDC) == 2 ? 1 : 0;
+		// GetBkMode answers 1 (TRANSPARENT) or 2 (OPAQUE).
+		return GetBkMode(hEnumDC) == 1 ? 1 : 0;
 	}
 
 	internal static unsafe void DrawPolyline(Autodesk.Gis.DwfToolkit.EmfReader* _this, HDC__* hEnumDC, _POINTL* vertices, uint nVertices)
@@ -1851,7 +1852,9 @@ internal partial class Module1
 		// gets an empty font name.
 		if (length == 0u)
 		{
-			string defaultFace = new System.Drawing.Text.InstalledFontCollection().Families[0].Name;
+			string defaultFace;
+			using (System.Drawing.Text.InstalledFontCollection fonts = new System.Drawing.Text.InstalledFontCollection())
+				defaultFace = fonts.Families[0].Name;
 			return ToNativeFaceName(_this, defaultFace);
 		}
 		uint count = length + 1u;

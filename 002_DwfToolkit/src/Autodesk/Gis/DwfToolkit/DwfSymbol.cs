@@ -32,12 +32,13 @@ namespace Autodesk.Gis.DwfToolkit
                 Module1.delete((void*)pMemory);
                 throw;
             }
+            finally
+            {
+                // The wide copy of the name is freed whether or not AddSymbolData throws.
+                Module1.FreeBlock((void*)symbolName);
+            }
       
             m_pInner = pSymbol;
-                
-			// The wide copy of the name is freed only after AddSymbolData has returned. If
-			// AddSymbolData throws, the rethrow skips this line.
-			Module1.FreeBlock((void*)symbolName);
 		}
 
         private unsafe DwfSymbolToolkit.Symbol* m_pInner;
@@ -252,12 +253,14 @@ namespace Autodesk.Gis.DwfToolkit
                 Module1.delete((void*)pMemory);
                 throw;
             }
+            finally
+            {
+                // Both the file name and the resource array are released after the open, whether
+                // it succeeds, fails or throws.
+                Module1.FreeBlock((void*)pDwfFileChar);
+                Module1.FreeNativeWideArray(arrReqResource);
+            }
             m_pInner = pLibrary;
-
-            Module1.FreeBlock((void*)pDwfFileChar);
-            // Both the file name and the resource array are released after the open, whether or
-            // not pLibrary is null.
-            Module1.FreeNativeWideArray(arrReqResource);
    		}
 
         public unsafe DwfSymbolLibrary(string dwfFile)
@@ -274,8 +277,11 @@ namespace Autodesk.Gis.DwfToolkit
                 Module1.delete((void*)pMemory);
                 throw;
             }
+            finally
+            {
+                Module1.FreeBlock((void*)pDwfFileChar);
+            }
             m_pInner = pLibrary;
-            Module1.FreeBlock((void*)pDwfFileChar);
         }
 
         public unsafe DwfSymbolLibrary()
@@ -305,8 +311,14 @@ namespace Autodesk.Gis.DwfToolkit
         {
             char* pFilenameChar = Module1.ToNativeWide(pFilename);
             // Passing null and 0 reads the file with no required resources.
-            Module1.ListSymbolLibrary(m_pInner, pFilenameChar, null, 0);
-            Module1.FreeBlock((void*)pFilenameChar);
+            try
+            {
+                Module1.ListSymbolLibrary(m_pInner, pFilenameChar, null, 0);
+            }
+            finally
+            {
+                Module1.FreeBlock((void*)pFilenameChar);
+            }
         }
 
         /// <summary>
@@ -315,17 +327,21 @@ namespace Autodesk.Gis.DwfToolkit
         /// <param name="pFilename">Full file name path to write out to</param>
         public unsafe void Write(string pFilename)
         {
-            // Any exception while writing is printed to the console and swallowed. A caller cannot
-            // tell from this method whether the file was written.
+            // Any exception while writing is printed to the console and passed on to the caller;
+            // the file name is freed either way.
+            char* pFilenameChar = Module1.ToNativeWide(pFilename);
             try
             {
-            char* pFilenameChar = Module1.ToNativeWide(pFilename);
             Module1.OpenSymbolLibrary(m_pInner, pFilenameChar);
-            Module1.FreeBlock((void*)pFilenameChar);
             }
             catch (System.Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
+            }
+            finally
+            {
+                Module1.FreeBlock((void*)pFilenameChar);
             }
         }
 
@@ -516,8 +532,11 @@ namespace Autodesk.Gis.DwfToolkit
         public static unsafe bool IsSupportedDwf(string dwf)
         {
             // This returns true only when GetStringLength reports exactly 1 for the converted
-            // name. Any other length gives false.
-            return (Module1.GetStringLength(Module1.ToNativeWideCopy(dwf)) == 1 ? true : false);
+            // name. Any other length gives false. The converted name is freed before returning.
+            char* dwfChar = Module1.ToNativeWideCopy(dwf);
+            bool supported = (Module1.GetStringLength(dwfChar) == 1 ? true : false);
+            Module1.FreeBlock((void*)dwfChar);
+            return supported;
         }
     }
 
