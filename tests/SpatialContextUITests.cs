@@ -81,6 +81,18 @@ namespace Tests
             Raise(layers, "OnMouseMove", MouseAt(layers, row, 2));
             Assert.Equal(0, hidden.Width);
             Assert.Equal((int)ColumnHeaderEx.ColumnStatus.Hide, hidden.Status);
+
+            // Straight from one expanded column onto another trigger: only the new one stays open.
+            layers.Columns.Add(new ColumnHeaderEx { Text = "Source", Width = 100, HasAutoHideColumn = true });
+            ColumnHeaderEx format = new ColumnHeaderEx { Text = "Format", Width = 0, Status = (int)ColumnHeaderEx.ColumnStatus.Hide };
+            layers.Columns.Add(format);
+            row.SubItems.Add("wms");
+            row.SubItems.Add("png");
+            Raise(layers, "OnMouseMove", MouseAt(layers, row, 0));
+            Raise(layers, "OnMouseMove", MouseAt(layers, row, 3));
+            Assert.Equal(0, hidden.Width);
+            Assert.Equal((int)ColumnHeaderEx.ColumnStatus.Hide, hidden.Status);
+            Assert.Equal((int)ColumnHeaderEx.ColumnStatus.UnHide, format.Status);
         }
 
         [Fact]
@@ -200,6 +212,9 @@ namespace Tests
             Raise(tree, "OnMouseDoubleClick", MouseAt(tree, root.Children[1], 0, MouseButtons.Left));
             Assert.False(root.Children[1].IsChecked);
             Assert.Equal((int)TreeGridNode.CheckStatus.Disabled, root.Children[1].ImageIndex);
+            Assert.Equal(3, raised);
+
+            Raise(tree, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 10, 290, 0));
             Assert.Equal(3, raised);
 
             tree.ClearRoot();

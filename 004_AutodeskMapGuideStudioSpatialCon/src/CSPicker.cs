@@ -41,6 +41,14 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // The tooltip is a component, not a child control, so it is disposed here.
+            if (disposing)
+                _tip.Dispose();
+            base.Dispose(disposing);
+        }
+
         public string ToolTip
         {
             get

@@ -103,9 +103,8 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         public void ClearRoot()
         {
             Root = new TreeGridNode();
-            // Clears a freshly built list, not the Items collection, so the rows stay in the
-            // control.
-            CheckedNodes.Clear();
+            // Removes every row, so no node stays shown or checked in the control.
+            Items.Clear();
         }
 
         /// <summary>
@@ -297,7 +296,12 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                 return;
             }
 
-            // An empty area gives a null item, which would throw below.
+            // An empty area gives no item and nothing to check.
+            if (hitTest.Item == null)
+            {
+                return;
+            }
+
             treeNode = (TreeGridNode)hitTest.Item;
 
             if (MouseButtons.Left == e.Button)

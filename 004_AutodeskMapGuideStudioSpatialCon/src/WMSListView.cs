@@ -102,6 +102,18 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                             nextColumn = (ColumnHeaderEx)this.Columns[subItemIndex + 1];
                             if (nextColumn.Status == (int)ColumnHeaderEx.ColumnStatus.Hide)
                             {
+                                // A column still expanded by hover is hidden first, so only one
+                                // column is expanded at a time.
+                                if (_CurrentUnhideColumnIndex != -1)
+                                {
+                                    preColumn = (ColumnHeaderEx)this.Columns[_CurrentUnhideColumnIndex];
+                                    if (preColumn.Status == (int)ColumnHeaderEx.ColumnStatus.UnHide)
+                                    {
+                                        preColumn.Width = 0;
+                                        preColumn.Status = (int)ColumnHeaderEx.ColumnStatus.Hide;
+                                    }
+                                }
+
                                 // Widens the column in steps of 5 until it is at least 120 pixels
                                 // wide, for example from 0 to 120 in 24 steps.
                                 while (nextColumn.Width < 120)
@@ -251,11 +263,13 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                 drawRect.Height -= 4;
 
                 graphics.DrawRectangle(Pens.Black, drawRect);
+                using (SolidBrush swatch = new SolidBrush(color))
                 graphics.FillRectangle(
-                   new SolidBrush(color), drawRect
+                   swatch, drawRect
                 );
+                using (SolidBrush text = new SolidBrush(ForeColor))
                 graphics.DrawString(
-                     e.SubItem.Text, Font, new SolidBrush(ForeColor),
+                     e.SubItem.Text, Font, text,
                      drawRect.Left + 25f, e.Bounds.Top
                 );
 
