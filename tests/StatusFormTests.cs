@@ -51,6 +51,8 @@ namespace Tests
             finally
             {
                 driver.Stop();
+                // Lets the closed forms' windows go, so no later test finds one still shown.
+                Application.DoEvents();
             }
         }
 
