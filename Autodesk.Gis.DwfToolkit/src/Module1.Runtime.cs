@@ -11,19 +11,19 @@ internal partial class Module1
 	// The module's start and stop state. A reason of uint.MaxValue means none is recorded.
 	internal static uint __native_dllmain_reason = uint.MaxValue;
 	internal static uint __native_vcclrit_reason = uint.MaxValue;
-	internal static __enative_startup_state sd;
-	internal static bool pw;
-	internal static bool px;
-	internal static bool py;
-	internal static bool qh;
+	internal static __enative_startup_state __native_startup_state;
+	internal static bool ProcessInitialized;
+	internal static bool StartupComplete;
+	internal static bool NativeInitialized;
+	internal static bool NativeCrtStarted;
 	// The number of app domains that registered for unload.
-	internal static int pz;
+	internal static int DomainCount;
 	// The head of the facet list that _Fac_tidy_m frees.
-	internal static unsafe std._Fac_node* qw;
+	internal static unsafe std._Fac_node* _Fac_head;
 	// The process-wide exit table, encoded as the app-domain one is: begin, end and capacity.
-	internal static unsafe delegate*<void>* ry;
-	internal static unsafe delegate*<void>* rz;
-	internal static uint rx;
+	internal static unsafe delegate*<void>* __onexitbegin_m;
+	internal static unsafe delegate*<void>* __onexitend_m;
+	internal static uint __exit_list_size;
 
 	internal static unsafe string ToManagedString(char* value)
 	{
@@ -32,17 +32,17 @@ internal partial class Module1
 
 	// The managed state object, held through a GCHandle whose pointer is ManagedHandlePointer.
 
-	internal static unsafe void adv(object value)
+	internal static unsafe void AllocateStateHandle(object value)
 	{
 		ManagedHandlePointer = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal static unsafe object adw()
+	internal static unsafe object GetStateHandleTarget()
 	{
 		return ManagedHandlePointer == null ? null : GCHandle.FromIntPtr(new IntPtr(ManagedHandlePointer)).Target;
 	}
 
-	internal static unsafe void adx()
+	internal static unsafe void FreeStateHandle()
 	{
 		if (ManagedHandlePointer != null)
 		{
@@ -54,29 +54,29 @@ internal partial class Module1
 	// Start, unload and exit.
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool ach()
+	internal static bool IsModuleInitialized()
 	{
 		return IsInitialized;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool aci()
+	internal static bool IsNativeCrtRunning()
 	{
 		return IsCrtRunning();
 	}
 
-	internal static void acl()
+	internal static void ThrowModuleLoadException()
 	{
 		throw new InvalidOperationException("The C++ module failed to load.");
 	}
 
-	internal static unsafe void acz(b.LanguageSupport* _this)
+	internal static unsafe void RegisterModuleUninitializer(CrtImplementationDetails.LanguageSupport* _this)
 	{
 		RegisterUnloadEvents(_this);
 		ExitRegistered = 1;
 	}
 
-	internal static unsafe void adc()
+	internal static unsafe void RunProcessExitCallbacks()
 	{
 		RunExitCallbacks(null);
 	}
@@ -88,7 +88,7 @@ internal partial class Module1
 
 	internal static unsafe void _exit_callback()
 	{
-		RunExitTable(ry, rz);
+		RunExitTable(__onexitbegin_m, __onexitend_m);
 	}
 
 	/// <summary>
@@ -140,14 +140,14 @@ internal partial class Module1
 
 	// The facet list.
 
-	internal static unsafe void adp(std._Fac_node* _this)
+	internal static unsafe void DeleteNodeFacet(std._Fac_node* _this)
 	{
 		delete(*(void**)((byte*)_this + 4));
 	}
 
 	// The metafile reader, which draws through the symbol graphics processor it starts with.
 
-	internal static unsafe void yn(MetaLinePen* _this)
+	internal static unsafe void ResetLinePen(MetaLinePen* _this)
 	{
 		byte* pen = (byte*)_this;
 		*(int*)(pen + 4) = 0;
@@ -160,7 +160,7 @@ internal partial class Module1
 	/// Grows the point buffer (capacity at offset 0, count at 4, data at 8) to n points and
 	/// returns its data.
 	/// </summary>
-	internal static unsafe PointF* tw(PointBuffer* _this, int n)
+	internal static unsafe PointF* ResizePointBuffer(PointBuffer* _this, int n)
 	{
 		byte* buffer = (byte*)_this;
 		if (*(int*)buffer < n)
@@ -172,7 +172,7 @@ internal partial class Module1
 		return *(PointF**)(buffer + 8);
 	}
 
-	internal static unsafe void vn(EmfReader* _this, HDC__* hEnumDC, _POINTL* vertices, uint nVertices, PointF* points)
+	internal static unsafe void ConvertVertices(EmfReader* _this, HDC__* hEnumDC, _POINTL* vertices, uint nVertices, PointF* points)
 	{
 		int* source = (int*)vertices;
 		float* target = (float*)points;
@@ -182,7 +182,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void vn(EmfReader* _this, HDC__* hEnumDC, tagPOINTS* vertices, uint nVertices, PointF* points)
+	internal static unsafe void ConvertVertices(EmfReader* _this, HDC__* hEnumDC, tagPOINTS* vertices, uint nVertices, PointF* points)
 	{
 		short* source = (short*)vertices;
 		float* target = (float*)points;
@@ -192,7 +192,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void uw(EmfReader* _this, HDC__* hEnumDC, PointF* points, int nPoints)
+	internal static unsafe void OutputPolyline(EmfReader* _this, HDC__* hEnumDC, PointF* points, int nPoints)
 	{
 		SymbolGraphicsProcessor* processor = (SymbolGraphicsProcessor*)_this;
 		SetSymbolPenColor(processor, *(uint*)((byte*)_this + 40));
@@ -210,7 +210,7 @@ internal partial class Module1
 	/// Builds the record of a face, weight and italic through GDI, or null where GDI has no such
 	/// font.
 	/// </summary>
-	internal static unsafe MetaTrueTypeFont* zt(char* faceName, int weight, int italic)
+	internal static unsafe MetaTrueTypeFont* CreateTrueTypeFont(char* faceName, int weight, int italic)
 	{
 		// LOGFONTW: height, width, escapement, orientation, weight, then italic at 20 and the
 		// face name at 28, 32 characters.
@@ -263,7 +263,7 @@ internal partial class Module1
 	/// The A, B and C widths of a letter at a character height; zero for a letter the record
 	/// does not hold.
 	/// </summary>
-	internal static unsafe void zx(MetaTrueTypeFont* ttFont, uint letter, float charHeight, float* A, float* B, float* C)
+	internal static unsafe void GetTrueTypeCharABCWidths(MetaTrueTypeFont* ttFont, uint letter, float charHeight, float* A, float* B, float* C)
 	{
 		byte* font = (byte*)ttFont;
 		uint first = *(ushort*)(font + 108);
@@ -279,13 +279,13 @@ internal partial class Module1
 		*C = widths[2] * scale;
 	}
 
-	internal static unsafe float zw(MetaTrueTypeFont* ttFont, char* textStr, float charHeight)
+	internal static unsafe float GetTrueTypeTextWidth(MetaTrueTypeFont* ttFont, char* textStr, float charHeight)
 	{
 		float width = 0f;
 		float a, b, c;
 		for (char* letter = textStr; *letter != '\0'; letter++)
 		{
-			zx(ttFont, *letter, charHeight, &a, &b, &c);
+			GetTrueTypeCharABCWidths(ttFont, *letter, charHeight, &a, &b, &c);
 			width += a + b + c;
 		}
 		return width;

@@ -12,17 +12,17 @@ internal partial class Module1
 	[FixedAddressValueType]
 	internal static int ExitGuard;
 	[FixedAddressValueType]
-	internal static b.Progress.State ProgressStateA;
+	internal static CrtImplementationDetails.Progress.State ProgressStateA;
 	[FixedAddressValueType]
 	internal static bool IsInitialized;
 	[FixedAddressValueType]
-	internal static b.Progress.State ProgressStateB;
+	internal static CrtImplementationDetails.Progress.State ProgressStateB;
 	[FixedAddressValueType]
 	internal static int ExitRegistered;
 	[FixedAddressValueType]
-	internal static b.Progress.State ProgressStateC;
+	internal static CrtImplementationDetails.Progress.State ProgressStateC;
 	[FixedAddressValueType]
-	internal static b.Progress.State ProgressStateD;
+	internal static CrtImplementationDetails.Progress.State ProgressStateD;
 	[FixedAddressValueType]
 	internal static uint __exit_list_size_app_domain;
 	[FixedAddressValueType]
@@ -567,7 +567,7 @@ internal partial class Module1
 
 	internal static unsafe void ResetEdgePen(MetaEdgePen* _this)
 	{
-		yn((MetaLinePen*)_this);
+		ResetLinePen((MetaLinePen*)_this);
 	}
 
 	internal static unsafe void SetEnableFlag(Autodesk.Gis.DwfToolkit.EmfReader* _this, int enable)
@@ -590,18 +590,18 @@ internal partial class Module1
 	{
 		// The point buffer is owned by the reader and reused per call. The points are transformed
 		// in place before being drawn.
-		PointF* points = tw((PointBuffer*)((byte*)_this + 248), (int)nVertices);
-		vn(_this, hEnumDC, vertices, nVertices, points);
+		PointF* points = ResizePointBuffer((PointBuffer*)((byte*)_this + 248), (int)nVertices);
+		ConvertVertices(_this, hEnumDC, vertices, nVertices, points);
 		TransformPoints((MetaTransform*)((byte*)_this + 560), points, (int)nVertices, points);
-		uw(_this, hEnumDC, points, (int)nVertices);
+		OutputPolyline(_this, hEnumDC, points, (int)nVertices);
 	}
 
 	internal static unsafe void DrawPolylineShort(Autodesk.Gis.DwfToolkit.EmfReader* _this, HDC__* hEnumDC, tagPOINTS* vertices, uint nVertices)
 	{
-		PointF* points = tw((PointBuffer*)((byte*)_this + 248), (int)nVertices);
-		vn(_this, hEnumDC, vertices, nVertices, points);
+		PointF* points = ResizePointBuffer((PointBuffer*)((byte*)_this + 248), (int)nVertices);
+		ConvertVertices(_this, hEnumDC, vertices, nVertices, points);
 		TransformPoints((MetaTransform*)((byte*)_this + 560), points, (int)nVertices, points);
-		uw(_this, hEnumDC, points, (int)nVertices);
+		OutputPolyline(_this, hEnumDC, points, (int)nVertices);
 	}
 
 	internal static unsafe void ComputePointsBounds(Autodesk.Gis.DwfToolkit.EmfReader* _this, PointF* points, int nPoints, RectF* extent)
@@ -1136,7 +1136,7 @@ internal partial class Module1
 		// 112. The setters for those fields delete it so that it is rebuilt.
 		if (*(void**)(font + 112) == null)
 		{
-			*(MetaTrueTypeFont**)(font + 112) = zt((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
+			*(MetaTrueTypeFont**)(font + 112) = CreateTrueTypeFont((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
 		}
 		MetaTrueTypeFont* ttFont = *(MetaTrueTypeFont**)(font + 112);
 		if (ttFont != null)
@@ -1186,14 +1186,14 @@ internal partial class Module1
 		byte* font = (byte*)_this;
 		if (*(void**)(font + 112) == null)
 		{
-			*(MetaTrueTypeFont**)(font + 112) = zt((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
+			*(MetaTrueTypeFont**)(font + 112) = CreateTrueTypeFont((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
 		}
 		MetaTrueTypeFont* ttFont = *(MetaTrueTypeFont**)(font + 112);
 		if (ttFont != null)
 		{
 			// The width is measured at aspect times height. For example, aspect 0.5 and height 10
 			// measure at 5.
-			return zw(ttFont, textStr, (float)((double)*(float*)(font + 84) * *(float*)(font + 80)));
+			return GetTrueTypeTextWidth(ttFont, textStr, (float)((double)*(float*)(font + 84) * *(float*)(font + 80)));
 		}
 		return 0f;
 	}
@@ -1203,12 +1203,12 @@ internal partial class Module1
 		byte* font = (byte*)_this;
 		if (*(void**)(font + 112) == null)
 		{
-			*(MetaTrueTypeFont**)(font + 112) = zt((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
+			*(MetaTrueTypeFont**)(font + 112) = CreateTrueTypeFont((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
 		}
 		MetaTrueTypeFont* ttFont = *(MetaTrueTypeFont**)(font + 112);
 		if (ttFont != null)
 		{
-			zx(ttFont, letter, (float)((double)*(float*)(font + 84) * *(float*)(font + 80)), A, B, C);
+			GetTrueTypeCharABCWidths(ttFont, letter, (float)((double)*(float*)(font + 84) * *(float*)(font + 80)), A, B, C);
 		}
 		else
 		{
@@ -1223,7 +1223,7 @@ internal partial class Module1
 		byte* font = (byte*)_this;
 		if (*(void**)(font + 112) == null)
 		{
-			*(MetaTrueTypeFont**)(font + 112) = zt((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
+			*(MetaTrueTypeFont**)(font + 112) = CreateTrueTypeFont((char*)(font + 4), *(int*)(font + 72), *(int*)(font + 76));
 		}
 		return *(MetaTrueTypeFont**)(font + 112);
 	}
@@ -1939,15 +1939,16 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsRuntimeActive()
 	{
-		// The runtime is active if the first check passes while pw is clear, or if the second
-		// check passes while py is clear and startup is still in its default state.
-		return (ach() && !pw) || (aci() && !py && sd == default(__enative_startup_state));
+		// The runtime is active if the module is initialized while ProcessInitialized is clear, or
+		// if the native CRT is running while NativeInitialized is clear and startup is still in its
+		// default state.
+		return (IsModuleInitialized() && !ProcessInitialized) || (IsNativeCrtRunning() && !NativeInitialized && __native_startup_state == default(__enative_startup_state));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsStartupComplete()
 	{
-		return px;
+		return StartupComplete;
 	}
 
 	internal static void ResetExitRegistered()
@@ -1967,32 +1968,32 @@ internal partial class Module1
 
 	internal static void ResetProgressStateC()
 	{
-		ProgressStateC = default(b.Progress.State);
+		ProgressStateC = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void ResetProgressStateB()
 	{
-		ProgressStateB = default(b.Progress.State);
+		ProgressStateB = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void ResetProgressStateD()
 	{
-		ProgressStateD = default(b.Progress.State);
+		ProgressStateD = default(CrtImplementationDetails.Progress.State);
 	}
 
 	internal static void ResetProgressStateA()
 	{
-		ProgressStateA = default(b.Progress.State);
+		ProgressStateA = default(CrtImplementationDetails.Progress.State);
 	}
 
-	internal static unsafe void ReportAppDomainLoadFailure(b.LanguageSupport* _this)
+	internal static unsafe void ReportAppDomainLoadFailure(CrtImplementationDetails.LanguageSupport* _this)
 	{
 		SetManagedHandleMessage((ManagedHandle*)_this, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		acl();
+		ThrowModuleLoadException();
 	}
 
 	[DebuggerStepThrough]
-	internal static unsafe void RegisterUnloadEvents(b.LanguageSupport* _this)
+	internal static unsafe void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* _this)
 	{
 		SetManagedHandleMessage((ManagedHandle*)_this, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterExitHandler(new EventHandler(OnAppDomainUnload));
@@ -2006,16 +2007,16 @@ internal partial class Module1
 	internal static unsafe int RunExitCallbacks(void* cookie)
 	{
 		// The exit callbacks run first; the flags are then cleared, and the native CRT exit runs
-		// only if qh says it was started here.
+		// only if NativeCrtStarted says it was started here.
 		_exit_callback();
-		pw = false;
-		if (qh)
+		ProcessInitialized = false;
+		if (NativeCrtStarted)
 		{
 			_cexit();
-			sd = default(__enative_startup_state);
-			qh = false;
+			__native_startup_state = default(__enative_startup_state);
+			NativeCrtStarted = false;
 		}
-		py = false;
+		NativeInitialized = false;
 		return 0;
 	}
 
@@ -2029,28 +2030,28 @@ internal partial class Module1
 		{
 			// Only the handler that brings the domain count to zero runs the process-wide teardown
 			// after its own app-domain exit callbacks.
-			bool lastDomain = Interlocked.Decrement(ref pz) == 0;
+			bool lastDomain = Interlocked.Decrement(ref DomainCount) == 0;
 			_app_exit_callback();
 			if (lastDomain)
 			{
-				adc();
+				RunProcessExitCallbacks();
 			}
 		}
 	}
 
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-	internal static unsafe void HandleRegistrationFailure(b.LanguageSupport* _this, Exception innerException)
+	internal static unsafe void HandleRegistrationFailure(CrtImplementationDetails.LanguageSupport* _this, Exception innerException)
 	{
 		try
 		{
 			// This mirrors the unload path: undo this domain's count and, if it was the last, tear
 			// down the shared runtime state too.
-			bool lastDomain = Interlocked.Decrement(ref pz) == 0;
+			bool lastDomain = Interlocked.Decrement(ref DomainCount) == 0;
 			RunAppExitCallback();
 			if (lastDomain)
 			{
-				adc();
+				RunProcessExitCallbacks();
 			}
 		}
 		catch (Exception ex)
@@ -2067,7 +2068,7 @@ internal partial class Module1
 
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
-	internal static unsafe void RegisterForUnload(b.LanguageSupport* _this)
+	internal static unsafe void RegisterForUnload(CrtImplementationDetails.LanguageSupport* _this)
 	{
 		bool registered = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
@@ -2084,10 +2085,10 @@ internal partial class Module1
 			{
 				// The count is raised inside a finally block of an empty try so that a thread
 				// abort cannot land between the increment and setting registered.
-				Interlocked.Increment(ref pz);
+				Interlocked.Increment(ref DomainCount);
 				registered = true;
 			}
-			acz(_this);
+			RegisterModuleUninitializer(_this);
 		}
 		catch (Exception innerException)
 		{
@@ -2109,13 +2110,13 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe b.LanguageSupport* AllocateManagedHandle(b.LanguageSupport* _this)
+	internal static unsafe CrtImplementationDetails.LanguageSupport* AllocateManagedHandle(CrtImplementationDetails.LanguageSupport* _this)
 	{
 		InitManagedHandle((ManagedHandle*)_this);
 		return _this;
 	}
 
-	internal static unsafe void ReleaseManagedHandle(b.LanguageSupport* _this)
+	internal static unsafe void ReleaseManagedHandle(CrtImplementationDetails.LanguageSupport* _this)
 	{
 		FreeManagedHandle((ManagedHandle*)_this);
 	}
@@ -2189,12 +2190,12 @@ internal partial class Module1
 				LockFacetMutex(lockId);
 				locked = true;
 			}
-			// The list is unlinked from the head one node at a time, so qw is always valid even if
-			// disposing a node throws partway.
-			while (qw != null)
+			// The list is unlinked from the head one node at a time, so _Fac_head is always valid
+			// even if disposing a node throws partway.
+			while (_Fac_head != null)
 			{
-				std._Fac_node* node = qw;
-				qw = *(std._Fac_node**)qw;
+				std._Fac_node* node = _Fac_head;
+				_Fac_head = *(std._Fac_node**)_Fac_head;
 				DisposeFacetNode(node, 1u);
 			}
 		}
@@ -2210,7 +2211,7 @@ internal partial class Module1
 	internal static unsafe void* DisposeFacetNode(std._Fac_node* _this, uint flags)
 	{
 		// The node is always disposed; bit 1 of flags also frees the node's memory.
-		adp(_this);
+		DeleteNodeFacet(_this);
 		if ((flags & 1u) != 0u)
 		{
 			delete(_this);
@@ -2222,7 +2223,7 @@ internal partial class Module1
 	{
 		// The tidy routine is registered only when the first node is added, so it runs once at
 		// module exit however many facets are added.
-		if (qw == null)
+		if (_Fac_head == null)
 		{
 			_AtModuleExit_m(&_Fac_tidy_m);
 		}
@@ -2235,7 +2236,7 @@ internal partial class Module1
 		{
 			if (node != null)
 			{
-				*(std._Fac_node**)node = qw;
+				*(std._Fac_node**)node = _Fac_head;
 				*(std.locale.facet**)((byte*)node + 4) = _Facptr;
 				result = node;
 			}
@@ -2256,7 +2257,7 @@ internal partial class Module1
 		}
 		// If the allocation failed, result is null and the head is cleared, which drops the
 		// earlier nodes from the list.
-		qw = result;
+		_Fac_head = result;
 	}
 
 	[SpecialName]
@@ -2281,14 +2282,14 @@ internal partial class Module1
 	internal static unsafe void SetManagedStateObject(object value)
 	{
 		ManagedHandlePointer = null;
-		adv(value);
+		AllocateStateHandle(value);
 	}
 
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasManagedState()
 	{
-		return adw() != null;
+		return GetStateHandleTarget() != null;
 	}
 
 	[DebuggerStepThrough]
@@ -2300,7 +2301,7 @@ internal partial class Module1
 		{
 			object state = new object();
 			ManagedHandlePointer = null;
-			adv(state);
+			AllocateStateHandle(state);
 			LockDepth = 0;
 		}
 		// Each enter must be matched by one ExitStateLock or ReleaseStateLock; the state is
@@ -2314,20 +2315,20 @@ internal partial class Module1
 		LockDepth--;
 		if (LockDepth == 0)
 		{
-			adx();
+			FreeStateHandle();
 		}
 	}
 
 	[DebuggerStepThrough]
 	internal static void MonitorEnterState()
 	{
-		Monitor.Enter(adw());
+		Monitor.Enter(GetStateHandleTarget());
 	}
 
 	[DebuggerStepThrough]
 	internal static void MonitorExitState()
 	{
-		Monitor.Exit(adw());
+		Monitor.Exit(GetStateHandleTarget());
 	}
 
 	[DebuggerStepThrough]
@@ -2339,7 +2340,7 @@ internal partial class Module1
 		// caller whether a matching exit is needed.
 		if (HasManagedState())
 		{
-			Monitor.Enter(adw());
+			Monitor.Enter(GetStateHandleTarget());
 			entered = true;
 		}
 		return entered;
@@ -2352,7 +2353,7 @@ internal partial class Module1
 		bool exited = false;
 		if (HasManagedState())
 		{
-			Monitor.Exit(adw());
+			Monitor.Exit(GetStateHandleTarget());
 			exited = true;
 		}
 		return exited;
@@ -2374,7 +2375,7 @@ internal partial class Module1
 		LockDepth--;
 		if (LockDepth == 0)
 		{
-			adx();
+			FreeStateHandle();
 		}
 	}
 
@@ -2389,9 +2390,9 @@ internal partial class Module1
 			IntPtr block = Marshal.AllocHGlobal(128);
 			// The table pointer is kept in encoded form, and begin and end start equal, so the
 			// list starts empty.
-			ry = (delegate*<void>*)_encode_pointer(block.ToPointer());
-			rz = ry;
-			rx = 32u;
+			__onexitbegin_m = (delegate*<void>*)_encode_pointer(block.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32u;
 			result = 1;
 		}
 		return result;
@@ -2416,7 +2417,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetThisModuleHandle()
 	{
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	[DebuggerStepThrough]

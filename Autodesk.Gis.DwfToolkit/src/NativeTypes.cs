@@ -70,7 +70,7 @@ namespace std
     }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal struct LanguageSupport { }
     internal struct Progress
