@@ -28,19 +28,19 @@ namespace DwfSymbolToolkit
 
         class SymbolData
         {
-            public string Label = "";
-            public string Unit = "";
-            public double Width;
-            public double Height;
-            public string Type = "";
             public string Name = "";
+            public string Description = "";
+            public double YOffset;
+            public double XOffset;
+            public string Filename = "";
+            public string ThumbnailFilename = "";
             public byte[] Data = new byte[0];
             public int Edits;
             public readonly Dictionary<string, IntPtr> Native = new Dictionary<string, IntPtr>();
 
             public SymbolData Copy()
             {
-                return new SymbolData { Label = Label, Unit = Unit, Width = Width, Height = Height, Type = Type, Name = Name, Data = Data };
+                return new SymbolData { Name = Name, Description = Description, YOffset = YOffset, XOffset = XOffset, Filename = Filename, ThumbnailFilename = ThumbnailFilename, Data = Data };
             }
         }
 
@@ -124,48 +124,48 @@ namespace DwfSymbolToolkit
 
         // A symbol.
 
-        public static Symbol* CloseSymbol(Symbol* block)
+        public static Symbol* ConstructSymbol(Symbol* block)
         {
             return Place(new SymbolData(), block);
         }
 
-        public static Symbol* AddSymbolData(Symbol* block, char* name, void* data, uint size)
+        public static Symbol* ConstructSymbolFromData(Symbol* block, char* name, void* data, uint size)
         {
             byte[] bytes = new byte[size];
             Marshal.Copy((IntPtr)data, bytes, 0, (int)size);
             string label = Text(name);
-            return Place(new SymbolData { Label = label, Data = bytes, Type = label + ImageExtension(bytes) }, block);
+            return Place(new SymbolData { Name = label, Data = bytes, Filename = label + ImageExtension(bytes) }, block);
         }
 
-        public static Symbol* CreateSymbol(Symbol* original)
+        public static Symbol* CopySymbol(Symbol* original)
         {
             return Place(Data(original).Copy(), (Symbol*)malloc((UIntPtr)48));
         }
 
-        public static char* GetSymbolLabel(Symbol* symbol) { return Native(Data(symbol), "Label", Data(symbol).Label); }
-        public static void SetSymbolLabel(Symbol* symbol, char* value) { Data(symbol).Label = Text(value); }
-        public static char* GetSymbolUnit(Symbol* symbol) { return Native(Data(symbol), "Unit", Data(symbol).Unit); }
-        public static void SetSymbolUnit(Symbol* symbol, char* value) { Data(symbol).Unit = Text(value); }
         public static char* GetSymbolName(Symbol* symbol) { return Native(Data(symbol), "Name", Data(symbol).Name); }
         public static void SetSymbolName(Symbol* symbol, char* value) { Data(symbol).Name = Text(value); }
-        public static char* GetSymbolType(Symbol* symbol) { return Native(Data(symbol), "Type", Data(symbol).Type); }
-        public static double GetSymbolWidth(Symbol* symbol) { return Data(symbol).Width; }
-        public static void SetSymbolWidth(Symbol* symbol, double value) { Data(symbol).Width = value; }
-        public static double GetSymbolHeight(Symbol* symbol) { return Data(symbol).Height; }
-        public static void SetSymbolHeight(Symbol* symbol, double value) { Data(symbol).Height = value; }
+        public static char* GetSymbolDescription(Symbol* symbol) { return Native(Data(symbol), "Description", Data(symbol).Description); }
+        public static void SetSymbolDescription(Symbol* symbol, char* value) { Data(symbol).Description = Text(value); }
+        public static char* GetSymbolThumbnailFilename(Symbol* symbol) { return Native(Data(symbol), "ThumbnailFilename", Data(symbol).ThumbnailFilename); }
+        public static void SetSymbolThumbnailFilename(Symbol* symbol, char* value) { Data(symbol).ThumbnailFilename = Text(value); }
+        public static char* GetSymbolFilename(Symbol* symbol) { return Native(Data(symbol), "Filename", Data(symbol).Filename); }
+        public static double GetSymbolYOffset(Symbol* symbol) { return Data(symbol).YOffset; }
+        public static void SetSymbolYOffset(Symbol* symbol, double value) { Data(symbol).YOffset = value; }
+        public static double GetSymbolXOffset(Symbol* symbol) { return Data(symbol).XOffset; }
+        public static void SetSymbolXOffset(Symbol* symbol, double value) { Data(symbol).XOffset = value; }
 
         /// <summary>
         /// Opens an edit of the symbol; edits nest.
         /// </summary>
-        public static void EndSymbol(Symbol* symbol)
+        public static void StartSymbolEdit(Symbol* symbol)
         {
             Data(symbol).Edits++;
         }
 
         /// <summary>
-        /// Closes the edit that EndSymbol opened.
+        /// Closes the edit that StartSymbolEdit opened.
         /// </summary>
-        public static void BeginSymbol(Symbol* symbol)
+        public static void EndSymbolEdit(Symbol* symbol)
         {
             SymbolData data = Data(symbol);
             if (data.Edits == 0)
@@ -175,49 +175,49 @@ namespace DwfSymbolToolkit
 
         // A library.
 
-        public static SymbolLibrary* CloseSymbolLibrary(SymbolLibrary* block)
+        public static SymbolLibrary* ConstructSymbolLibrary(SymbolLibrary* block)
         {
             Register(_libraries, new List<IntPtr>(), block);
             return block;
         }
 
-        public static SymbolLibrary* OpenLibraryAt(SymbolLibrary* block, char* file)
+        public static SymbolLibrary* OpenSymbolLibrary(SymbolLibrary* block, char* file)
         {
-            return OpenLibraryWithPaths(block, file, null, 0);
+            return OpenSymbolLibraryWithResources(block, file, null, 0);
         }
 
-        public static SymbolLibrary* OpenLibraryWithPaths(SymbolLibrary* block, char* file, char** requiredResources, int count)
+        public static SymbolLibrary* OpenSymbolLibraryWithResources(SymbolLibrary* block, char* file, char** requiredResources, int count)
         {
             Register(_libraries, Place(ReadPackage(Text(file), requiredResources, count)), block);
             return block;
         }
 
-        public static void ListSymbolLibrary(SymbolLibrary* library, char* file, char** requiredResources, int count)
+        public static void ReadSymbolLibrary(SymbolLibrary* library, char* file, char** requiredResources, int count)
         {
             _libraries[*(int*)library] = Place(ReadPackage(Text(file), requiredResources, count));
         }
 
-        public static void CreateSymbolLibrary(SymbolLibrary* library)
+        public static void CloseSymbolLibrary(SymbolLibrary* library)
         {
             _libraries.Remove(*(int*)library);
         }
 
         public static void AddSymbol(SymbolLibrary* library, Symbol* symbol)
         {
-            Library(library).Add((IntPtr)CreateSymbol(symbol));
+            Library(library).Add((IntPtr)CopySymbol(symbol));
         }
 
         public static Symbol* FindSymbol(SymbolLibrary* library, char* name)
         {
             string label = Text(name);
-            return (Symbol*)Library(library).FirstOrDefault(s => Data((Symbol*)s).Label == label);
+            return (Symbol*)Library(library).FirstOrDefault(s => Data((Symbol*)s).Name == label);
         }
 
         public static void RenameSymbol(SymbolLibrary* library, char* oldName, char* newName)
         {
             Symbol* symbol = FindSymbol(library, oldName);
             if (symbol != null)
-                Data(symbol).Label = Text(newName);
+                Data(symbol).Name = Text(newName);
         }
 
         public static void RemoveSymbol(SymbolLibrary* library, char* name)
@@ -250,7 +250,7 @@ namespace DwfSymbolToolkit
         /// <summary>
         /// Writes the library as a DWF 6 package.
         /// </summary>
-        public static void OpenSymbolLibrary(SymbolLibrary* library, char* file)
+        public static void WriteSymbolLibrary(SymbolLibrary* library, char* file)
         {
             MemoryStream zip = new MemoryStream();
             using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
@@ -260,13 +260,13 @@ namespace DwfSymbolToolkit
                 {
                     SymbolData data = Data((Symbol*)pointer);
                     manifest.Add(new XElement("Symbol",
-                        new XAttribute("Name", data.Label), new XAttribute("Description", data.Unit),
-                        new XAttribute("XOffset", data.Height.ToString("R", CultureInfo.InvariantCulture)),
-                        new XAttribute("YOffset", data.Width.ToString("R", CultureInfo.InvariantCulture)),
-                        new XAttribute("Filename", data.Type), new XAttribute("ThumbnailFilename", data.Name)));
+                        new XAttribute("Name", data.Name), new XAttribute("Description", data.Description),
+                        new XAttribute("XOffset", data.XOffset.ToString("R", CultureInfo.InvariantCulture)),
+                        new XAttribute("YOffset", data.YOffset.ToString("R", CultureInfo.InvariantCulture)),
+                        new XAttribute("Filename", data.Filename), new XAttribute("ThumbnailFilename", data.ThumbnailFilename)));
                     if (data.Data.Length > 0)
                     {
-                        using (Stream entry = archive.CreateEntry(data.Type).Open())
+                        using (Stream entry = archive.CreateEntry(data.Filename).Open())
                             entry.Write(data.Data, 0, data.Data.Length);
                     }
                 }
@@ -284,7 +284,7 @@ namespace DwfSymbolToolkit
         /// <summary>
         /// 1 when the file is a package this toolkit reads, else 0.
         /// </summary>
-        public static int GetStringLength(char* file)
+        public static int IsSupportedDwfFile(char* file)
         {
             try
             {
@@ -321,14 +321,14 @@ namespace DwfSymbolToolkit
                     {
                         SymbolData data = new SymbolData
                         {
-                            Label = (string)element.Attribute("Name"),
-                            Unit = (string)element.Attribute("Description"),
-                            Height = double.Parse((string)element.Attribute("XOffset"), CultureInfo.InvariantCulture),
-                            Width = double.Parse((string)element.Attribute("YOffset"), CultureInfo.InvariantCulture),
-                            Type = (string)element.Attribute("Filename"),
-                            Name = (string)element.Attribute("ThumbnailFilename"),
+                            Name = (string)element.Attribute("Name"),
+                            Description = (string)element.Attribute("Description"),
+                            XOffset = double.Parse((string)element.Attribute("XOffset"), CultureInfo.InvariantCulture),
+                            YOffset = double.Parse((string)element.Attribute("YOffset"), CultureInfo.InvariantCulture),
+                            Filename = (string)element.Attribute("Filename"),
+                            ThumbnailFilename = (string)element.Attribute("ThumbnailFilename"),
                         };
-                        ZipArchiveEntry image = archive.GetEntry(data.Type);
+                        ZipArchiveEntry image = archive.GetEntry(data.Filename);
                         if (image != null)
                         {
                             MemoryStream bytes = new MemoryStream();
@@ -336,8 +336,8 @@ namespace DwfSymbolToolkit
                                 input2.CopyTo(bytes);
                             data.Data = bytes.ToArray();
                         }
-                        if (data.Name.Length > 0)
-                            resources.Add(data.Name);
+                        if (data.ThumbnailFilename.Length > 0)
+                            resources.Add(data.ThumbnailFilename);
                         symbols.Add(data);
                     }
                 }

@@ -60,30 +60,30 @@ internal partial class Module1
 	public static extern unsafe int _wstat64i32(char* p0, _stat64i32* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int _waccess(char* p0, int p1);
-	public static unsafe DwfSymbolToolkit.Symbol* CreateSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbol(p0);
+	public static unsafe DwfSymbolToolkit.Symbol* CopySymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.CopySymbol(p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void GetSymbolPoints(DwfSymbolToolkit.Symbol* p0, double* p1, int* p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolPoints(DwfSymbolToolkit.Symbol* p0, double* p1, int p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolColor(DwfSymbolToolkit.Symbol* p0, int p1, int p2, int p3);
-	public static unsafe void BeginSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.BeginSymbol(p0);
+	public static unsafe void EndSymbolEdit(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.EndSymbolEdit(p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolImage(DwfSymbolToolkit.Symbol* p0, void* p1, int p2, int p3, double p4, double p5, double p6, double p7);
-	public static unsafe void EndSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.EndSymbol(p0);
+	public static unsafe void StartSymbolEdit(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.StartSymbolEdit(p0);
+	public static unsafe void SetSymbolThumbnailFilename(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolThumbnailFilename(p0, p1);
+	public static unsafe char* GetSymbolThumbnailFilename(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolThumbnailFilename(p0);
+	public static unsafe char* GetSymbolFilename(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolFilename(p0);
+	public static unsafe void SetSymbolYOffset(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolYOffset(p0, p1);
+	public static unsafe void SetSymbolXOffset(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolXOffset(p0, p1);
+	public static unsafe double GetSymbolYOffset(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolYOffset(p0);
+	public static unsafe double GetSymbolXOffset(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolXOffset(p0);
+	public static unsafe void SetSymbolDescription(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolDescription(p0, p1);
+	public static unsafe char* GetSymbolDescription(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolDescription(p0);
 	public static unsafe void SetSymbolName(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolName(p0, p1);
 	public static unsafe char* GetSymbolName(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolName(p0);
-	public static unsafe char* GetSymbolType(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolType(p0);
-	public static unsafe void SetSymbolWidth(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolWidth(p0, p1);
-	public static unsafe void SetSymbolHeight(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolHeight(p0, p1);
-	public static unsafe double GetSymbolWidth(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolWidth(p0);
-	public static unsafe double GetSymbolHeight(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolHeight(p0);
-	public static unsafe void SetSymbolUnit(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolUnit(p0, p1);
-	public static unsafe char* GetSymbolUnit(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolUnit(p0);
-	public static unsafe void SetSymbolLabel(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolLabel(p0, p1);
-	public static unsafe char* GetSymbolLabel(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolLabel(p0);
-	public static unsafe DwfSymbolToolkit.Symbol* AddSymbolData(DwfSymbolToolkit.Symbol* p0, char* p1, void* p2, uint p3) => DwfSymbolToolkit.SymbolToolkit.AddSymbolData(p0, p1, p2, p3);
-	public static unsafe DwfSymbolToolkit.Symbol* CloseSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.CloseSymbol(p0);
+	public static unsafe DwfSymbolToolkit.Symbol* ConstructSymbolFromData(DwfSymbolToolkit.Symbol* p0, char* p1, void* p2, uint p3) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbolFromData(p0, p1, p2, p3);
+	public static unsafe DwfSymbolToolkit.Symbol* ConstructSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbol(p0);
 	[DllImport("msvcrt", EntryPoint = "malloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateBlock(uint p0);
 	[DllImport("msvcrt", EntryPoint = "??4exception@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -92,9 +92,9 @@ internal partial class Module1
 	public static extern unsafe void FreeBlock(void* p0);
 	[DllImport("msvcrt", EntryPoint = "??1exception@std@@UAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DisposeException(std.exception* p0);
-	public static unsafe void CreateSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbolLibrary(p0);
-	public static unsafe void OpenSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibrary(p0, p1);
-	public static unsafe void ListSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.ListSymbolLibrary(p0, p1, p2, p3);
+	public static unsafe void CloseSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CloseSymbolLibrary(p0);
+	public static unsafe void WriteSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.WriteSymbolLibrary(p0, p1);
+	public static unsafe void ReadSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.ReadSymbolLibrary(p0, p1, p2, p3);
 	public static unsafe void DisposeSymbolIter(DwfSymbolToolkit.SymbolIter* p0) => DwfSymbolToolkit.SymbolToolkit.DisposeSymbolIter(p0);
 	public static unsafe DwfSymbolToolkit.Symbol* NextSymbol(DwfSymbolToolkit.SymbolIter* p0) => DwfSymbolToolkit.SymbolToolkit.NextSymbol(p0);
 	public static unsafe DwfSymbolToolkit.SymbolIter* CreateSymbolIter(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbolIter(p0);
@@ -102,10 +102,10 @@ internal partial class Module1
 	public static unsafe DwfSymbolToolkit.Symbol* FindSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.FindSymbol(p0, p1);
 	public static unsafe void RenameSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char* p2) => DwfSymbolToolkit.SymbolToolkit.RenameSymbol(p0, p1, p2);
 	public static unsafe void AddSymbol(DwfSymbolToolkit.SymbolLibrary* p0, DwfSymbolToolkit.Symbol* p1) => DwfSymbolToolkit.SymbolToolkit.AddSymbol(p0, p1);
-	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenLibraryWithPaths(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.OpenLibraryWithPaths(p0, p1, p2, p3);
-	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenLibraryAt(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.OpenLibraryAt(p0, p1);
-	public static unsafe DwfSymbolToolkit.SymbolLibrary* CloseSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CloseSymbolLibrary(p0);
-	public static unsafe int GetStringLength(char* p0) => DwfSymbolToolkit.SymbolToolkit.GetStringLength(p0);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenSymbolLibraryWithResources(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibraryWithResources(p0, p1, p2, p3);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibrary(p0, p1);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* ConstructSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbolLibrary(p0);
+	public static unsafe int IsSupportedDwfFile(char* p0) => DwfSymbolToolkit.SymbolToolkit.IsSupportedDwfFile(p0);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char** SplitString(char* p0, int* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]

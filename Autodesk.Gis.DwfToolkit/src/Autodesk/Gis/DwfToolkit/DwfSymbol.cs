@@ -25,7 +25,7 @@ namespace Autodesk.Gis.DwfToolkit
             {
                 // If the allocation returns null, no constructor runs and m_pInner stays null. Any
                 // later member call then passes a null symbol to the native side.
-                pSymbol = pMemory != null ? Module1.AddSymbolData(pMemory, symbolName, pBuffer, dataSize) : null;
+                pSymbol = pMemory != null ? Module1.ConstructSymbolFromData(pMemory, symbolName, pBuffer, dataSize) : null;
             }
             catch
             {
@@ -34,7 +34,7 @@ namespace Autodesk.Gis.DwfToolkit
             }
             finally
             {
-                // The wide copy of the name is freed whether or not AddSymbolData throws.
+                // The wide copy of the name is freed whether or not the native constructor throws.
                 Module1.FreeBlock((void*)symbolName);
             }
       
@@ -58,7 +58,7 @@ namespace Autodesk.Gis.DwfToolkit
             DwfSymbolToolkit.Symbol* pSymbol;
             try
             {
-                pSymbol = pMemory != null ? Module1.CloseSymbol(pMemory) : null;
+                pSymbol = pMemory != null ? Module1.ConstructSymbol(pMemory) : null;
             }
             catch
             {
@@ -73,7 +73,7 @@ namespace Autodesk.Gis.DwfToolkit
             DwfSymbol copiedDwfSymbol = null;
             // This returns null when the native copy yields no symbol, so callers must check the
             // result.
-            DwfSymbolToolkit.Symbol* pCopiedDwfSymbol = Module1.CreateSymbol(pOrigDwfSymbol.m_pInner);
+            DwfSymbolToolkit.Symbol* pCopiedDwfSymbol = Module1.CopySymbol(pOrigDwfSymbol.m_pInner);
 
             if (pCopiedDwfSymbol != null)
             {
@@ -106,14 +106,14 @@ namespace Autodesk.Gis.DwfToolkit
         {
             get
             {
-                return Module1.ToManagedString(Module1.GetSymbolLabel(m_pInner));
+                return Module1.ToManagedString(Module1.GetSymbolName(m_pInner));
             }
             set
             {
                 // Every string setter follows the same order: convert to a native wide string,
                 // hand it to the native setter, then free the copy.
                 char* symbolName = Module1.ToNativeWide(value);
-                Module1.SetSymbolLabel(m_pInner, symbolName);
+                Module1.SetSymbolName(m_pInner, symbolName);
                 Module1.FreeBlock((void*)symbolName);
             }
         }
@@ -125,12 +125,12 @@ namespace Autodesk.Gis.DwfToolkit
         {
             get
             {
-                return Module1.ToManagedString(Module1.GetSymbolUnit(m_pInner));
+                return Module1.ToManagedString(Module1.GetSymbolDescription(m_pInner));
             }
             set
             {
                 char* symbolDescription = Module1.ToNativeWide(value);
-                Module1.SetSymbolUnit(m_pInner, symbolDescription);
+                Module1.SetSymbolDescription(m_pInner, symbolDescription);
                 Module1.FreeBlock((void*)symbolDescription);
             }
         }
@@ -142,13 +142,11 @@ namespace Autodesk.Gis.DwfToolkit
         {
             get
             {
-                // XOffset is the value kept through GetSymbolHeight and SetSymbolHeight. YOffset
-                // below pairs with the Width calls in the same way.
-                return Module1.GetSymbolHeight(m_pInner);
+                return Module1.GetSymbolXOffset(m_pInner);
             }
             set
             {
-                Module1.SetSymbolHeight(m_pInner, value);
+                Module1.SetSymbolXOffset(m_pInner, value);
             }
         }
 
@@ -159,11 +157,11 @@ namespace Autodesk.Gis.DwfToolkit
         {
             get
             {
-                return Module1.GetSymbolWidth(m_pInner);
+                return Module1.GetSymbolYOffset(m_pInner);
             }
             set
             {
-                Module1.SetSymbolWidth(m_pInner, value);
+                Module1.SetSymbolYOffset(m_pInner, value);
             }
         }
 
@@ -176,7 +174,7 @@ namespace Autodesk.Gis.DwfToolkit
             {
                 // This is read-only here. The image filename comes from the native symbol's data
                 // and is never set through this wrapper.
-                return Module1.ToManagedString(Module1.GetSymbolType(m_pInner));
+                return Module1.ToManagedString(Module1.GetSymbolFilename(m_pInner));
             }
         }
 
@@ -187,26 +185,25 @@ namespace Autodesk.Gis.DwfToolkit
         {
             get
             {
-                return Module1.ToManagedString(Module1.GetSymbolName(m_pInner));
+                return Module1.ToManagedString(Module1.GetSymbolThumbnailFilename(m_pInner));
             }
             set
             {
                 char* symbolFilename = Module1.ToNativeWide(value);
-                Module1.SetSymbolName(m_pInner, symbolFilename);
+                Module1.SetSymbolThumbnailFilename(m_pInner, symbolFilename);
                 Module1.FreeBlock((void*)symbolFilename);
             }
         }
 
         public unsafe void StartEdit()
         {
-            // StartEdit forwards to EndSymbol and EndEdit forwards to BeginSymbol. The two calls
-            // are meant to be made as a pair around changes.
-            Module1.EndSymbol(m_pInner);
+            // StartEdit and EndEdit are meant to be made as a pair around changes.
+            Module1.StartSymbolEdit(m_pInner);
         }
 
         public unsafe void EndEdit()
         {
-            Module1.BeginSymbol(m_pInner);
+            Module1.EndSymbolEdit(m_pInner);
         }
 
         /// <summary>
@@ -246,7 +243,7 @@ namespace Autodesk.Gis.DwfToolkit
             {
                 // The array's element count goes along with the marshalled array. Passing a null
                 // requiredResources throws here on Length.
-                pLibrary = pMemory != null ? Module1.OpenLibraryWithPaths(pMemory, pDwfFileChar, arrReqResource, requiredResources.Length) : null;
+                pLibrary = pMemory != null ? Module1.OpenSymbolLibraryWithResources(pMemory, pDwfFileChar, arrReqResource, requiredResources.Length) : null;
             }
             catch
             {
@@ -270,7 +267,7 @@ namespace Autodesk.Gis.DwfToolkit
             DwfSymbolToolkit.SymbolLibrary* pLibrary;
             try
             {
-                pLibrary = pMemory != null ? Module1.OpenLibraryAt(pMemory, pDwfFileChar) : null;
+                pLibrary = pMemory != null ? Module1.OpenSymbolLibrary(pMemory, pDwfFileChar) : null;
             }
             catch
             {
@@ -292,7 +289,7 @@ namespace Autodesk.Gis.DwfToolkit
             {
                 // This creates an empty library with no file behind it. It is filled through Read
                 // or AddSymbol.
-                pLibrary = pMemory != null ? Module1.CloseSymbolLibrary(pMemory) : null;
+                pLibrary = pMemory != null ? Module1.ConstructSymbolLibrary(pMemory) : null;
             }
             catch
             {
@@ -313,7 +310,7 @@ namespace Autodesk.Gis.DwfToolkit
             // Passing null and 0 reads the file with no required resources.
             try
             {
-                Module1.ListSymbolLibrary(m_pInner, pFilenameChar, null, 0);
+                Module1.ReadSymbolLibrary(m_pInner, pFilenameChar, null, 0);
             }
             finally
             {
@@ -332,7 +329,7 @@ namespace Autodesk.Gis.DwfToolkit
             char* pFilenameChar = Module1.ToNativeWide(pFilename);
             try
             {
-            Module1.OpenSymbolLibrary(m_pInner, pFilenameChar);
+            Module1.WriteSymbolLibrary(m_pInner, pFilenameChar);
             }
             catch (System.Exception ex)
             {
@@ -354,7 +351,7 @@ namespace Autodesk.Gis.DwfToolkit
             // calls do nothing.
             if (m_pInner != null)
             {
-                Module1.CreateSymbolLibrary(m_pInner);
+                Module1.CloseSymbolLibrary(m_pInner);
                 m_pInner = null;
             }
         }
@@ -531,10 +528,9 @@ namespace Autodesk.Gis.DwfToolkit
     {
         public static unsafe bool IsSupportedDwf(string dwf)
         {
-            // This returns true only when GetStringLength reports exactly 1 for the converted
-            // name. Any other length gives false. The converted name is freed before returning.
+            // The converted name is freed before returning.
             char* dwfChar = Module1.ToNativeWideCopy(dwf);
-            bool supported = (Module1.GetStringLength(dwfChar) == 1 ? true : false);
+            bool supported = Module1.IsSupportedDwfFile(dwfChar) == 1;
             Module1.FreeBlock((void*)dwfChar);
             return supported;
         }
