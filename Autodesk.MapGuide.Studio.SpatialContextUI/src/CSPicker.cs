@@ -53,8 +53,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         {
             get
             {
-                string tip = _tip.GetToolTip(_btn);
-                return tip;
+                return _tip.GetToolTip(_btn);
             }
             set
             {
@@ -66,8 +65,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         {
             get
             {
-                string val = _txt.Text;
-                return val;
+                return _txt.Text;
             }
             set
             {

@@ -78,7 +78,6 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         /// </summary>
         public void AddRoot(TreeGridNode root)
         {
-            TreeGridNode node = null;
             if (root != null)
             {
                 if (root.IsCheckBoxDisabled)
@@ -92,10 +91,9 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                 root.IndentCount = root.Level;
                 this.Items.Add(root);
 
-                foreach (TreeGridNode node1 in root.Children)
+                foreach (TreeGridNode node in root.Children)
                 {
-                    node = node1;
-                    AddRoot(node1);
+                    AddRoot(node);
                 }
             }
         }
@@ -142,7 +140,6 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         public static void SortGroupItemsByIndex(ListViewGroup group)
         {
             ListViewItem[] groupItems;
-            ListViewItem[] sortedGroupItems = null;
             ListViewItem groupListViewItem = null;
 
 
@@ -173,8 +170,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
             }
 
             // Copy the items, in order, back to the group.
-            sortedGroupItems = groupItems;
-            foreach (ListViewItem groupItem in sortedGroupItems)
+            foreach (ListViewItem groupItem in groupItems)
             {
                 group.Items.Add(groupItem);
             }
@@ -222,7 +218,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                             treeNode.CheckNode(!treeNode.IsChecked);
 
                             if (OnCheckedStatusChanged != null)
-                                OnCheckedStatusChanged(this, (TreeGridNode)hitTest.Item);
+                                OnCheckedStatusChanged(this, treeNode);
                         }
                     }
                     base.OnMouseDown(e);
@@ -260,7 +256,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                             selectNode.CheckNode(!selectNode.IsChecked);
 
                             if (OnCheckedStatusChanged != null)
-                                OnCheckedStatusChanged(this, (TreeGridNode)selectNode);
+                                OnCheckedStatusChanged(this, selectNode);
 
                         }
                         break;
@@ -311,7 +307,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
                     treeNode.CheckNode(!treeNode.IsChecked);
 
                     if (OnCheckedStatusChanged != null)
-                        OnCheckedStatusChanged(this, ((TreeGridNode)hitTest.Item));
+                        OnCheckedStatusChanged(this, treeNode);
                 }
             }
             base.OnMouseDoubleClick(e);

@@ -85,20 +85,18 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         /// </summary>
         public void Collapse()
         {
-            TreeGridNode node = null;
             TreeGrid tGrid = null;
 
             if (!this.IsCollapsed)
             {
-                foreach (TreeGridNode node1 in Children)
+                foreach (TreeGridNode node in Children)
                 {
-                    node = node1;
                     tGrid = (TreeGrid)(ListView);
 
                     // Descendants are removed first; this node's own IsCollapsed flag is left as
                     // it is, so a later Expand restores the same subtree shape.
-                    node1.collapseInternal();
-                    tGrid.Items.Remove(node1);
+                    node.collapseInternal();
+                    tGrid.Items.Remove(node);
                 }
                 this.IsCollapsed = true;
                 this.setTreeNodeStatus();
@@ -113,33 +111,26 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         public void Expand()
         {
             TreeGridNode preNode;
-            TreeGridNode preNodeTemp = null;
             TreeGrid tGrid = null;
-
-            TreeGridNode node = null;
-
-            preNodeTemp = null;
 
             if (this.IsCollapsed)
             {
                 preNode = this;
                 tGrid = (TreeGrid)(ListView);
 
-                foreach (TreeGridNode node1 in Children)
+                foreach (TreeGridNode node in Children)
                 {
-                    node = node1;
-
                     // Each child joins this node's group so that it is listed under the same
                     // heading.
-                    node1.Group = this.Group;
+                    node.Group = this.Group;
 
                     // preNode is the last row inserted so far, so each child lands below the
                     // previous child's whole expanded subtree. For example, with node at index 3
                     // and children A (two visible children) and B, A goes to 4, its children to 5
                     // and 6, and B to 7.
-                    tGrid.Items.Insert(preNode.Index + 1, node1);
+                    tGrid.Items.Insert(preNode.Index + 1, node);
 
-                    preNode = node1.expandInternal();
+                    preNode = node.expandInternal();
                 }
                 // Inserting at an index does not reorder the items inside a group, so the group is
                 // rebuilt in Index order to keep the rows in tree order.
@@ -158,21 +149,19 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         /// </summary>
         private void collapseInternal()
         {
-            TreeGridNode node = null;
             TreeGrid tGrid = null;
 
             if (!this.IsCollapsed)
             {
-                foreach (TreeGridNode node1 in Children)
+                foreach (TreeGridNode node in Children)
                 {
-                    node = node1;
                     tGrid = (TreeGrid)(ListView);
 
-                    node1.Group = this.Group;
+                    node.Group = this.Group;
 
-                    node1.collapseInternal();
+                    node.collapseInternal();
 
-                    tGrid.Items.Remove(node1);
+                    tGrid.Items.Remove(node);
                 }
             }
         }
@@ -184,26 +173,21 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
         private TreeGridNode expandInternal()
         {
             TreeGridNode preNode;
-            TreeGridNode node = null;
             TreeGrid tGrid = null;
-            TreeGridNode tmpNode = null;
 
             preNode = this;
 
             if (!this.IsCollapsed)
             {
-                preNode = this;
-
-                foreach (TreeGridNode node1 in Children)
+                foreach (TreeGridNode node in Children)
                 {
-                    node = node1;
                     tGrid = (TreeGrid)(ListView);
 
-                    node1.Group = this.Group;
+                    node.Group = this.Group;
 
-                    tGrid.Items.Insert(preNode.Index + 1, node1);
+                    tGrid.Items.Insert(preNode.Index + 1, node);
 
-                    preNode = node1.expandInternal();
+                    preNode = node.expandInternal();
                 }
             }
 

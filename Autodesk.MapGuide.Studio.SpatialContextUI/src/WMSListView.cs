@@ -182,10 +182,8 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
 
                     foreach (ListViewItem item in Items)
                     {
-                        Color color = Color.White;
-
                         // A pinned column drops the gray background used for hide-able columns.
-                        item.SubItems[e.Column].BackColor = color;
+                        item.SubItems[e.Column].BackColor = Color.White;
                     }
 
                 }
@@ -248,8 +246,7 @@ namespace Autodesk.MapGuide.Studio.SpatialContextUI
 
                 if ((e.ItemState & ListViewItemStates.Selected) != 0)
                 {   // if the item was selected draw color highlighted
-                    Rectangle rect = e.Bounds;
-                    e.Graphics.FillRectangle(SystemBrushes.Highlight, rect);
+                    e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
                 }
                 graphics = e.Graphics;
 
