@@ -45,9 +45,9 @@ internal partial class Module1
 	[DllImport("msvcp80", EntryPoint = "?c_str@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEPBDXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe sbyte* GetStringBuffer(std.StdString* p0);
 	[DllImport("msvcp80", EntryPoint = "?append@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV12@PB_W@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe std.StdStringBuilder* AppendText(std.StdStringBuilder* p0, char* p1);
+	public static extern unsafe std.StdWideString* AppendText(std.StdWideString* p0, char* p1);
 	[DllImport("msvcp80", EntryPoint = "??1?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void DisposeBuilder(std.StdStringBuilder* p0);
+	public static extern unsafe void DisposeWideString(std.StdWideString* p0);
 	[DllImport("msvcp80", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe std.NativeExchangeOperator* AssignVector(std.NativeExchangeOperator* p0, std.NativeExchangeOperator* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -121,16 +121,16 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void GetTextBounds(char* p0, char* p1, double* p2, double* p3, double* p4, double* p5);
 	[DllImport("msvcp80", EntryPoint = "?append@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV12@PB_WI@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe std.StdStringBuilder* AppendTextCount(std.StdStringBuilder* p0, char* p1, uint p2);
+	public static extern unsafe std.StdWideString* AppendTextCount(std.StdWideString* p0, char* p1, uint p2);
 	[DllImport("msvcp80", EntryPoint = "?append@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV12@ABV12@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe std.StdStringBuilder* AppendBuilder(std.StdStringBuilder* p0, std.StdStringBuilder* p1);
+	public static extern unsafe std.StdWideString* AppendWideString(std.StdWideString* p0, std.StdWideString* p1);
 	[DllImport("msvcp80", EntryPoint = "??4?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe std.StdStringBuilder* AssignBuilder(std.StdStringBuilder* p0, std.StdStringBuilder* p1);
+	public static extern unsafe std.StdWideString* AssignWideString(std.StdWideString* p0, std.StdWideString* p1);
 	[DllImport("msvcp80", EntryPoint = "?c_str@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QBEPB_WXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe char* GetBuilderText(std.StdStringBuilder* p0);
+	public static extern unsafe char* GetWideStringBuffer(std.StdWideString* p0);
 	[DllImport("msvcp80", EntryPoint = "?empty@?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QBE_NXZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool IsBuilderEmpty(std.StdStringBuilder* p0);
+	public static extern unsafe bool IsWideStringEmpty(std.StdWideString* p0);
 	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetTextCharset(HDC__* p0);
 	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -141,7 +141,7 @@ internal partial class Module1
 	public static extern unsafe double wcstod(char* p0, char** p1);
 	[DllImport("msvcp80", EntryPoint = "??$?8_WU?$char_traits@_W@std@@V?$allocator@_W@1@@std@@YA_NABV?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@0@PB_W@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern unsafe bool BuilderEquals(std.StdStringBuilder* p0, char* p1);
+	public static extern unsafe bool WideStringEquals(std.StdWideString* p0, char* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char* _wsetlocale(int p0, char* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -221,9 +221,9 @@ internal partial class Module1
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* malloc(uint p0);
 	[DllImport("msvcp80", EntryPoint = "??0?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe std.StdStringBuilder* CreateBuilder(std.StdStringBuilder* p0);
+	public static extern unsafe std.StdWideString* CreateWideString(std.StdWideString* p0);
 	[DllImport("msvcp80", EntryPoint = "??4?$basic_string@_WU?$char_traits@_W@std@@V?$allocator@_W@2@@std@@QAEAAV01@PB_W@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe std.StdStringBuilder* AssignText(std.StdStringBuilder* p0, char* p1);
+	public static extern unsafe std.StdWideString* AssignText(std.StdWideString* p0, char* p1);
 	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint GetOutlineTextMetricsW(HDC__* p0, uint p1, _OUTLINETEXTMETRICW* p2);
 	[DllImport("gdi32", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -1696,7 +1696,7 @@ internal partial class Module1
 	{
 		// The record is torn down as a string builder, so bit 1 of flags decides whether the
 		// memory is freed as well.
-		DisposeBuilder((std.StdStringBuilder*)_this);
+		DisposeWideString((std.StdWideString*)_this);
 		if ((flags & 1u) != 0u)
 		{
 			delete(_this);
@@ -1706,12 +1706,12 @@ internal partial class Module1
 
 	internal static unsafe void ClearABCWidths(MetaABCWidthsInfo* _this)
 	{
-		DisposeBuilder((std.StdStringBuilder*)_this);
+		DisposeWideString((std.StdWideString*)_this);
 	}
 
 	internal static unsafe MetaABCWidthsInfo* InitABCWidths(MetaABCWidthsInfo* _this)
 	{
-		CreateBuilder((std.StdStringBuilder*)_this);
+		CreateWideString((std.StdWideString*)_this);
 		return _this;
 	}
 

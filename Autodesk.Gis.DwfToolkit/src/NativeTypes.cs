@@ -56,7 +56,7 @@ internal struct _stat64i32 { }
 namespace std
 {
     internal struct StdString { }
-    internal struct StdStringBuilder { }
+    internal struct StdWideString { }
     internal struct NativeAssignOperator { }
     internal struct NativeExchangeOperator { }
     internal struct _Container_base_aux { }
