@@ -71,7 +71,7 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
         }
 
         /// <summary>
-        /// Differential Collumn Offset between user-defined extent and whole map extent
+        /// Differential Column Offset between user-defined extent and whole map extent
         /// </summary>
         public int ColTileOffset
         {
@@ -254,7 +254,7 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
             double xmax = 0, ymin = 0;
             if (_parentSetting.Config.OverrideExtent != null)
             {
-                GetValidOverridExtent();
+                GetValidOverrideExtent();
                 xmin = Math.Abs(_parentSetting.Config.MetersPerUnit * (_parentSetting.Config.OverrideExtent.Value.MinX - this.DefaultExtent.MinX));
                 ymax = Math.Abs(_parentSetting.Config.MetersPerUnit * (_parentSetting.Config.OverrideExtent.Value.MinY - this.DefaultExtent.MaxY));
                 xmax = Math.Abs(_parentSetting.Config.MetersPerUnit * (_parentSetting.Config.OverrideExtent.Value.MaxX - this.DefaultExtent.MinX));
@@ -271,20 +271,20 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
                 long columns = Math.Max(1, (int)Math.Ceiling(extentWidth / tileWidth));
                 if (_parentSetting.Config.OverrideExtent != null)
                 {
-                    long xt = (long)Math.Floor(ymin / tileHeight);
-                    long yt = (long)Math.Floor(xmin / tileWidth);
-                    long xb = (long)Math.Floor(ymax / tileHeight);
-                    long yb = (long)Math.Floor(xmax / tileWidth);//x:row; y:column
-                    rows = Math.Abs(xb - xt) + 1;
-                    columns = Math.Abs(yb - yt) + 1;
-                    _rowTileOffset = (int)xt;
-                    _colTileOffset = (int)yt;
+                    long topRow = (long)Math.Floor(ymin / tileHeight);
+                    long leftColumn = (long)Math.Floor(xmin / tileWidth);
+                    long bottomRow = (long)Math.Floor(ymax / tileHeight);
+                    long rightColumn = (long)Math.Floor(xmax / tileWidth);
+                    rows = Math.Abs(bottomRow - topRow) + 1;
+                    columns = Math.Abs(rightColumn - leftColumn) + 1;
+                    _rowTileOffset = (int)topRow;
+                    _colTileOffset = (int)leftColumn;
                 }
                 _dimensions[i] = new long[] { rows, columns, _rowTileOffset, _colTileOffset };
             }
         }
 
-        private void GetValidOverridExtent()
+        private void GetValidOverrideExtent()
         {
             double xmin = _parentSetting.Config.OverrideExtent.Value.MinX;
             double ymin = _parentSetting.Config.OverrideExtent.Value.MinY;
@@ -320,7 +320,7 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
             }
             if (ymax > this.DefaultExtent.MaxY)
             {
-                ymax = this.DefaultExtent.MaxY; ;
+                ymax = this.DefaultExtent.MaxY;
             }
             _parentSetting.Config.OverrideExtent = new MdfBox2D(xmin, ymin, xmax, ymax);
         }
@@ -349,9 +349,9 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
             {
                 int rows = (int)_dimensions[scaleIndex][0];
                 int columns = (int)_dimensions[scaleIndex][1];
-                int qrow = (int)_dimensions[scaleIndex][2];
-                int qcol = (int)_dimensions[scaleIndex][3];
-                TilesRender render = new TilesRender(this, _parentSetting, scaleIndex, groupName, _mapDefinition.Name, rows, columns, qrow, qcol, _parentSetting.Config.Randomize);
+                int rowOffset = (int)_dimensions[scaleIndex][2];
+                int columnOffset = (int)_dimensions[scaleIndex][3];
+                TilesRender render = new TilesRender(this, _parentSetting, scaleIndex, groupName, _mapDefinition.Name, rows, columns, rowOffset, columnOffset, _parentSetting.Config.Randomize);
                 render.RunAndWait();
                 if (render.TileSet.Count != 0 && !_parentSetting.Cancel)
                 {
