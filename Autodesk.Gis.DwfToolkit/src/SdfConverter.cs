@@ -35,11 +35,8 @@ public partial class SdfConverter
         ptr = Marshal.StringToHGlobalUni(path); //import string
         chrs = (char*)ptr.ToPointer(); //convert to char*
         ret = Module1.GetSdfVersion(chrs); //Get sdf version
-        // Rebuilds the IntPtr from the same address so FreeHGlobal releases the block allocated
-        // above; if GetSdfVersion throws, this point is never reached and the block stays
-        // allocated.
-        IntPtr ptr2 = new IntPtr(chrs); //store the ptr to clear the memory.
-        Marshal.FreeHGlobal(ptr2);
+        // If GetSdfVersion throws, this point is never reached and the block stays allocated.
+        Marshal.FreeHGlobal(ptr); //clear the memory.
         return ret;
     }
 }

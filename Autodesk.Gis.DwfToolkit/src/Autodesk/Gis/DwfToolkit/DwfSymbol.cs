@@ -29,13 +29,13 @@ namespace Autodesk.Gis.DwfToolkit
             }
             catch
             {
-                Module1.delete((void*)pMemory);
+                Module1.delete(pMemory);
                 throw;
             }
             finally
             {
                 // The wide copy of the name is freed whether or not the native constructor throws.
-                Module1.FreeBlock((void*)symbolName);
+                Module1.FreeBlock(symbolName);
             }
       
             m_pInner = pSymbol;
@@ -62,7 +62,7 @@ namespace Autodesk.Gis.DwfToolkit
             }
             catch
             {
-                Module1.delete((void*)pMemory);
+                Module1.delete(pMemory);
                 throw;
             }
             m_pInner = pSymbol;
@@ -114,7 +114,7 @@ namespace Autodesk.Gis.DwfToolkit
                 // hand it to the native setter, then free the copy.
                 char* symbolName = Module1.ToNativeWide(value);
                 Module1.SetSymbolName(m_pInner, symbolName);
-                Module1.FreeBlock((void*)symbolName);
+                Module1.FreeBlock(symbolName);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Autodesk.Gis.DwfToolkit
             {
                 char* symbolDescription = Module1.ToNativeWide(value);
                 Module1.SetSymbolDescription(m_pInner, symbolDescription);
-                Module1.FreeBlock((void*)symbolDescription);
+                Module1.FreeBlock(symbolDescription);
             }
         }
 
@@ -191,7 +191,7 @@ namespace Autodesk.Gis.DwfToolkit
             {
                 char* symbolFilename = Module1.ToNativeWide(value);
                 Module1.SetSymbolThumbnailFilename(m_pInner, symbolFilename);
-                Module1.FreeBlock((void*)symbolFilename);
+                Module1.FreeBlock(symbolFilename);
             }
         }
 
@@ -247,14 +247,14 @@ namespace Autodesk.Gis.DwfToolkit
             }
             catch
             {
-                Module1.delete((void*)pMemory);
+                Module1.delete(pMemory);
                 throw;
             }
             finally
             {
                 // Both the file name and the resource array are released after the open, whether
                 // it succeeds, fails or throws.
-                Module1.FreeBlock((void*)pDwfFileChar);
+                Module1.FreeBlock(pDwfFileChar);
                 Module1.FreeNativeWideArray(arrReqResource);
             }
             m_pInner = pLibrary;
@@ -271,12 +271,12 @@ namespace Autodesk.Gis.DwfToolkit
             }
             catch
             {
-                Module1.delete((void*)pMemory);
+                Module1.delete(pMemory);
                 throw;
             }
             finally
             {
-                Module1.FreeBlock((void*)pDwfFileChar);
+                Module1.FreeBlock(pDwfFileChar);
             }
             m_pInner = pLibrary;
         }
@@ -293,7 +293,7 @@ namespace Autodesk.Gis.DwfToolkit
             }
             catch
             {
-                Module1.delete((void*)pMemory);
+                Module1.delete(pMemory);
                 throw;
             }
             m_pInner = pLibrary;
@@ -314,7 +314,7 @@ namespace Autodesk.Gis.DwfToolkit
             }
             finally
             {
-                Module1.FreeBlock((void*)pFilenameChar);
+                Module1.FreeBlock(pFilenameChar);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Autodesk.Gis.DwfToolkit
             }
             finally
             {
-                Module1.FreeBlock((void*)pFilenameChar);
+                Module1.FreeBlock(pFilenameChar);
             }
         }
 
@@ -377,8 +377,8 @@ namespace Autodesk.Gis.DwfToolkit
             char* oldSymbolNameChar = Module1.ToNativeWide(oldSymbolName);
             char* newSymbolNameChar = Module1.ToNativeWide(newSymbolName);
             Module1.RenameSymbol(m_pInner, oldSymbolNameChar, newSymbolNameChar);
-            Module1.FreeBlock((void*)oldSymbolNameChar);
-            Module1.FreeBlock((void*)newSymbolNameChar);
+            Module1.FreeBlock(oldSymbolNameChar);
+            Module1.FreeBlock(newSymbolNameChar);
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace Autodesk.Gis.DwfToolkit
             }
             // The name buffer is freed after the lookup, and the returned wrapper keeps only the
             // symbol pointer.
-            Module1.FreeBlock((void*)pSymbolNameChar);
+            Module1.FreeBlock(pSymbolNameChar);
 
             return dwfSymbol;
         }
@@ -414,7 +414,7 @@ namespace Autodesk.Gis.DwfToolkit
             char* pSymbolNameChar = Module1.ToNativeWide(pSymbolName);
 
             Module1.RemoveSymbol(m_pInner, pSymbolNameChar);
-            Module1.FreeBlock((void*)pSymbolNameChar);
+            Module1.FreeBlock(pSymbolNameChar);
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ namespace Autodesk.Gis.DwfToolkit
             if (iter != null)
             {
                 Module1.DisposeSymbolIter(iter);
-                Module1.delete((void*)iter);
+                Module1.delete(iter);
             }
 
             return symList;
@@ -531,7 +531,7 @@ namespace Autodesk.Gis.DwfToolkit
             // The converted name is freed before returning.
             char* dwfChar = Module1.ToNativeWideCopy(dwf);
             bool supported = Module1.IsSupportedDwfFile(dwfChar) == 1;
-            Module1.FreeBlock((void*)dwfChar);
+            Module1.FreeBlock(dwfChar);
             return supported;
         }
     }
