@@ -60,30 +60,30 @@ internal partial class Module1
 	public static extern unsafe int _wstat64i32(char* p0, _stat64i32* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int _waccess(char* p0, int p1);
-	public static unsafe DwfSymbolToolkit.Symbol* CopySymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.CopySymbol(p0);
+	public static unsafe DwfSymbolToolkit.Symbol* CopySymbol(DwfSymbolToolkit.Symbol* original) => DwfSymbolToolkit.SymbolToolkit.CopySymbol(original);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void GetSymbolPoints(DwfSymbolToolkit.Symbol* p0, double* p1, int* p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolPoints(DwfSymbolToolkit.Symbol* p0, double* p1, int p2, int p3);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolColor(DwfSymbolToolkit.Symbol* p0, int p1, int p2, int p3);
-	public static unsafe void EndSymbolEdit(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.EndSymbolEdit(p0);
+	public static unsafe void EndSymbolEdit(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.EndSymbolEdit(symbol);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void SetSymbolImage(DwfSymbolToolkit.Symbol* p0, void* p1, int p2, int p3, double p4, double p5, double p6, double p7);
-	public static unsafe void StartSymbolEdit(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.StartSymbolEdit(p0);
-	public static unsafe void SetSymbolThumbnailFilename(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolThumbnailFilename(p0, p1);
-	public static unsafe char* GetSymbolThumbnailFilename(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolThumbnailFilename(p0);
-	public static unsafe char* GetSymbolFilename(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolFilename(p0);
-	public static unsafe void SetSymbolYOffset(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolYOffset(p0, p1);
-	public static unsafe void SetSymbolXOffset(DwfSymbolToolkit.Symbol* p0, double p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolXOffset(p0, p1);
-	public static unsafe double GetSymbolYOffset(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolYOffset(p0);
-	public static unsafe double GetSymbolXOffset(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolXOffset(p0);
-	public static unsafe void SetSymbolDescription(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolDescription(p0, p1);
-	public static unsafe char* GetSymbolDescription(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolDescription(p0);
-	public static unsafe void SetSymbolName(DwfSymbolToolkit.Symbol* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.SetSymbolName(p0, p1);
-	public static unsafe char* GetSymbolName(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.GetSymbolName(p0);
-	public static unsafe DwfSymbolToolkit.Symbol* ConstructSymbolFromData(DwfSymbolToolkit.Symbol* p0, char* p1, void* p2, uint p3) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbolFromData(p0, p1, p2, p3);
-	public static unsafe DwfSymbolToolkit.Symbol* ConstructSymbol(DwfSymbolToolkit.Symbol* p0) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbol(p0);
+	public static unsafe void StartSymbolEdit(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.StartSymbolEdit(symbol);
+	public static unsafe void SetSymbolThumbnailFilename(DwfSymbolToolkit.Symbol* symbol, char* value) => DwfSymbolToolkit.SymbolToolkit.SetSymbolThumbnailFilename(symbol, value);
+	public static unsafe char* GetSymbolThumbnailFilename(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.GetSymbolThumbnailFilename(symbol);
+	public static unsafe char* GetSymbolFilename(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.GetSymbolFilename(symbol);
+	public static unsafe void SetSymbolYOffset(DwfSymbolToolkit.Symbol* symbol, double value) => DwfSymbolToolkit.SymbolToolkit.SetSymbolYOffset(symbol, value);
+	public static unsafe void SetSymbolXOffset(DwfSymbolToolkit.Symbol* symbol, double value) => DwfSymbolToolkit.SymbolToolkit.SetSymbolXOffset(symbol, value);
+	public static unsafe double GetSymbolYOffset(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.GetSymbolYOffset(symbol);
+	public static unsafe double GetSymbolXOffset(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.GetSymbolXOffset(symbol);
+	public static unsafe void SetSymbolDescription(DwfSymbolToolkit.Symbol* symbol, char* value) => DwfSymbolToolkit.SymbolToolkit.SetSymbolDescription(symbol, value);
+	public static unsafe char* GetSymbolDescription(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.GetSymbolDescription(symbol);
+	public static unsafe void SetSymbolName(DwfSymbolToolkit.Symbol* symbol, char* value) => DwfSymbolToolkit.SymbolToolkit.SetSymbolName(symbol, value);
+	public static unsafe char* GetSymbolName(DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.GetSymbolName(symbol);
+	public static unsafe DwfSymbolToolkit.Symbol* ConstructSymbolFromData(DwfSymbolToolkit.Symbol* block, char* name, void* data, uint size) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbolFromData(block, name, data, size);
+	public static unsafe DwfSymbolToolkit.Symbol* ConstructSymbol(DwfSymbolToolkit.Symbol* block) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbol(block);
 	[DllImport("msvcrt", EntryPoint = "malloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateBlock(uint p0);
 	[DllImport("msvcrt", EntryPoint = "??4exception@std@@QAEAAV01@ABV01@@Z", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -92,20 +92,20 @@ internal partial class Module1
 	public static extern unsafe void FreeBlock(void* p0);
 	[DllImport("msvcrt", EntryPoint = "??1exception@std@@UAE@XZ", SetLastError = true, CallingConvention = CallingConvention.ThisCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void DisposeException(std.exception* p0);
-	public static unsafe void CloseSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CloseSymbolLibrary(p0);
-	public static unsafe void WriteSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.WriteSymbolLibrary(p0, p1);
-	public static unsafe void ReadSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.ReadSymbolLibrary(p0, p1, p2, p3);
-	public static unsafe void DisposeSymbolIter(DwfSymbolToolkit.SymbolIter* p0) => DwfSymbolToolkit.SymbolToolkit.DisposeSymbolIter(p0);
-	public static unsafe DwfSymbolToolkit.Symbol* NextSymbol(DwfSymbolToolkit.SymbolIter* p0) => DwfSymbolToolkit.SymbolToolkit.NextSymbol(p0);
-	public static unsafe DwfSymbolToolkit.SymbolIter* CreateSymbolIter(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.CreateSymbolIter(p0);
-	public static unsafe void RemoveSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.RemoveSymbol(p0, p1);
-	public static unsafe DwfSymbolToolkit.Symbol* FindSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.FindSymbol(p0, p1);
-	public static unsafe void RenameSymbol(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char* p2) => DwfSymbolToolkit.SymbolToolkit.RenameSymbol(p0, p1, p2);
-	public static unsafe void AddSymbol(DwfSymbolToolkit.SymbolLibrary* p0, DwfSymbolToolkit.Symbol* p1) => DwfSymbolToolkit.SymbolToolkit.AddSymbol(p0, p1);
-	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenSymbolLibraryWithResources(DwfSymbolToolkit.SymbolLibrary* p0, char* p1, char** p2, int p3) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibraryWithResources(p0, p1, p2, p3);
-	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0, char* p1) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibrary(p0, p1);
-	public static unsafe DwfSymbolToolkit.SymbolLibrary* ConstructSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* p0) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbolLibrary(p0);
-	public static unsafe int IsSupportedDwfFile(char* p0) => DwfSymbolToolkit.SymbolToolkit.IsSupportedDwfFile(p0);
+	public static unsafe void CloseSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* library) => DwfSymbolToolkit.SymbolToolkit.CloseSymbolLibrary(library);
+	public static unsafe void WriteSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* library, char* file) => DwfSymbolToolkit.SymbolToolkit.WriteSymbolLibrary(library, file);
+	public static unsafe void ReadSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* library, char* file, char** requiredResources, int count) => DwfSymbolToolkit.SymbolToolkit.ReadSymbolLibrary(library, file, requiredResources, count);
+	public static unsafe void DisposeSymbolIter(DwfSymbolToolkit.SymbolIter* iterator) => DwfSymbolToolkit.SymbolToolkit.DisposeSymbolIter(iterator);
+	public static unsafe DwfSymbolToolkit.Symbol* NextSymbol(DwfSymbolToolkit.SymbolIter* iterator) => DwfSymbolToolkit.SymbolToolkit.NextSymbol(iterator);
+	public static unsafe DwfSymbolToolkit.SymbolIter* CreateSymbolIter(DwfSymbolToolkit.SymbolLibrary* library) => DwfSymbolToolkit.SymbolToolkit.CreateSymbolIter(library);
+	public static unsafe void RemoveSymbol(DwfSymbolToolkit.SymbolLibrary* library, char* name) => DwfSymbolToolkit.SymbolToolkit.RemoveSymbol(library, name);
+	public static unsafe DwfSymbolToolkit.Symbol* FindSymbol(DwfSymbolToolkit.SymbolLibrary* library, char* name) => DwfSymbolToolkit.SymbolToolkit.FindSymbol(library, name);
+	public static unsafe void RenameSymbol(DwfSymbolToolkit.SymbolLibrary* library, char* oldName, char* newName) => DwfSymbolToolkit.SymbolToolkit.RenameSymbol(library, oldName, newName);
+	public static unsafe void AddSymbol(DwfSymbolToolkit.SymbolLibrary* library, DwfSymbolToolkit.Symbol* symbol) => DwfSymbolToolkit.SymbolToolkit.AddSymbol(library, symbol);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenSymbolLibraryWithResources(DwfSymbolToolkit.SymbolLibrary* block, char* file, char** requiredResources, int count) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibraryWithResources(block, file, requiredResources, count);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* OpenSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* block, char* file) => DwfSymbolToolkit.SymbolToolkit.OpenSymbolLibrary(block, file);
+	public static unsafe DwfSymbolToolkit.SymbolLibrary* ConstructSymbolLibrary(DwfSymbolToolkit.SymbolLibrary* block) => DwfSymbolToolkit.SymbolToolkit.ConstructSymbolLibrary(block);
+	public static unsafe int IsSupportedDwfFile(char* file) => DwfSymbolToolkit.SymbolToolkit.IsSupportedDwfFile(file);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe char** SplitString(char* p0, int* p1);
 	[DllImport("msvcrt", SetLastError = true, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -1694,7 +1694,7 @@ internal partial class Module1
 
 	internal static unsafe void* DisposeABCWidths(MetaABCWidthsInfo* _this, uint flags)
 	{
-		// The record is torn down as a string builder, so bit 1 of flags decides whether the
+		// The record is torn down as a wide string, so bit 1 of flags decides whether the
 		// memory is freed as well.
 		DisposeWideString((std.StdWideString*)_this);
 		if ((flags & 1u) != 0u)
