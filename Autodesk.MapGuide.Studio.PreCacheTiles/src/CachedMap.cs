@@ -147,7 +147,7 @@ namespace Autodesk.MapGuide.Studio.PreCacheTiles
         /// <returns>the real value of scale</returns>
         internal double GetFiniteScaleValue(int index)
         {//retrieves the scale value from the collection of Display Scale
-            return (_mapDefinition.FiniteDisplayScales[index] as MdfDisplayScale).Value;
+            return _mapDefinition.FiniteDisplayScales[index].Value;
         }
 
         private bool MapCanBePrecached()
